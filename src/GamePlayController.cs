@@ -1,0 +1,19 @@
+using UnityEngine;
+
+public class GamePlayController : MonoBehaviour
+{
+    /// <summary>
+    /// The controls are hidden on the AI's turn and shown for any other value.
+    /// </summary>
+    public void Show(DarkChessColor color ,string str)
+    {
+        if (str == "AI")
+        {
+            gameObject.SetActive(false);
+        }
+        else
+        {
+            gameObject.SetActive(true);
+        }
+    }
+}

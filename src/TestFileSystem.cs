@@ -1,0 +1,19 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Placeholder behaviour with no logic.
+/// </summary>
+public class TestFileSystem : MonoBehaviour {
+	bool b = false;
+
+	// Use this for initialization
+	void Start () {
+
+	}
+	
+	// Update is called once per frame
+	void Update () {
+	
+	}
+}
