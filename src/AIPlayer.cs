@@ -52,7 +52,7 @@ public class AIPlayer : DarkChessPlayer
         {
             id = rnd.Next(manager.Grids.Length);
         }
-        flip.Invoke(manager.Grids[id].darkChessGrid, manager.Grids[id].darkChessGrid);
+        flip.Invoke2(manager.Grids[id].darkChessGrid, manager.Grids[id].darkChessGrid);
         judgement.EndTurn(this, manager.Grids[id].gameObject);
     }
     /// <summary>
@@ -165,13 +165,13 @@ public class AIPlayer : DarkChessPlayer
             switch (bestAction.name)
             {
                 case "Flip":
-                    flip.Invoke(manager.Grids[bestAction.selectedGrid.gridID].darkChessGrid, manager.Grids[bestAction.targetGrid.gridID].darkChessGrid);
+                    flip.Invoke2(manager.Grids[bestAction.selectedGrid.gridID].darkChessGrid, manager.Grids[bestAction.targetGrid.gridID].darkChessGrid);
                     break;
                 case "Move":
-                    move.Invoke(manager.Grids[bestAction.selectedGrid.gridID].darkChessGrid, manager.Grids[bestAction.targetGrid.gridID].darkChessGrid);
+                    move.Invoke2(manager.Grids[bestAction.selectedGrid.gridID].darkChessGrid, manager.Grids[bestAction.targetGrid.gridID].darkChessGrid);
                     break;
                 case "Attack":
-                    attack.Invoke(manager.Grids[bestAction.selectedGrid.gridID].darkChessGrid, manager.Grids[bestAction.targetGrid.gridID].darkChessGrid);
+                    attack.Invoke2(manager.Grids[bestAction.selectedGrid.gridID].darkChessGrid, manager.Grids[bestAction.targetGrid.gridID].darkChessGrid);
                     break;
             }
             judgement.EndTurn(this, manager.Grids[GridPos.PosToID(bestAction.targetGrid.pos)].gameObject);
@@ -651,13 +651,13 @@ public class AIPlayer : DarkChessPlayer
             switch (myBestAction.name)
             {
                 case "Flip":
-                    flip.Invoke(manager.Grids[myBestAction.selectedGrid.gridID].darkChessGrid, manager.Grids[myBestAction.targetGrid.gridID].darkChessGrid);
+                    flip.Invoke2(manager.Grids[myBestAction.selectedGrid.gridID].darkChessGrid, manager.Grids[myBestAction.targetGrid.gridID].darkChessGrid);
                     break;
                 case "Move":
-                    move.Invoke(manager.Grids[myBestAction.selectedGrid.gridID].darkChessGrid, manager.Grids[myBestAction.targetGrid.gridID].darkChessGrid);
+                    move.Invoke2(manager.Grids[myBestAction.selectedGrid.gridID].darkChessGrid, manager.Grids[myBestAction.targetGrid.gridID].darkChessGrid);
                     break;
                 case "Attack":
-                    attack.Invoke(manager.Grids[myBestAction.selectedGrid.gridID].darkChessGrid, manager.Grids[myBestAction.targetGrid.gridID].darkChessGrid);
+                    attack.Invoke2(manager.Grids[myBestAction.selectedGrid.gridID].darkChessGrid, manager.Grids[myBestAction.targetGrid.gridID].darkChessGrid);
                     break;
             }
             judgement.EndTurn(this, manager.Grids[GridPos.PosToID(myBestAction.targetGrid.pos)].gameObject);

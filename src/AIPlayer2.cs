@@ -97,7 +97,7 @@ public class AIPlayer2 : DarkChessPlayer
         {
             index = r.Next(manager.Grids.Length);
         }
-        flip(manager.Grids[index].darkChessGrid, manager.Grids[index].darkChessGrid);
+        flip.Invoke2(manager.Grids[index].darkChessGrid, manager.Grids[index].darkChessGrid);
         judgement.EndTurn(this,manager.Grids[index].gameObject);
     }
     #endregion
@@ -230,13 +230,13 @@ public class AIPlayer2 : DarkChessPlayer
             switch (bestAction.name)
             {
                 case "Flip":
-                    flip(manager.Grids[bestAction.selectedGrid.gridID].darkChessGrid, manager.Grids[bestAction.targetGrid.gridID].darkChessGrid);
+                    flip.Invoke2(manager.Grids[bestAction.selectedGrid.gridID].darkChessGrid, manager.Grids[bestAction.targetGrid.gridID].darkChessGrid);
                     break;
                 case "Move":
-                    move(manager.Grids[bestAction.selectedGrid.gridID].darkChessGrid, manager.Grids[bestAction.targetGrid.gridID].darkChessGrid);
+                    move.Invoke2(manager.Grids[bestAction.selectedGrid.gridID].darkChessGrid, manager.Grids[bestAction.targetGrid.gridID].darkChessGrid);
                     break;
                 case "Attack":
-                    attack(manager.Grids[bestAction.selectedGrid.gridID].darkChessGrid, manager.Grids[bestAction.targetGrid.gridID].darkChessGrid);
+                    attack.Invoke2(manager.Grids[bestAction.selectedGrid.gridID].darkChessGrid, manager.Grids[bestAction.targetGrid.gridID].darkChessGrid);
                     break;
             }
             Debug.Log(bestAction.selectedGrid.chessType + ", " + bestAction.targetGrid.chessType + " " + bestAction);
@@ -726,13 +726,13 @@ public class AIPlayer2 : DarkChessPlayer
             switch (action.name)
             {
                 case "Flip":
-                    flip(manager.Grids[action.selectedGrid.gridID].darkChessGrid, manager.Grids[action.targetGrid.gridID].darkChessGrid);
+                    flip.Invoke2(manager.Grids[action.selectedGrid.gridID].darkChessGrid, manager.Grids[action.targetGrid.gridID].darkChessGrid);
                     break;
                 case "Move":
-                    move(manager.Grids[action.selectedGrid.gridID].darkChessGrid, manager.Grids[action.targetGrid.gridID].darkChessGrid);
+                    move.Invoke2(manager.Grids[action.selectedGrid.gridID].darkChessGrid, manager.Grids[action.targetGrid.gridID].darkChessGrid);
                     break;
                 case "Attack":
-                    attack(manager.Grids[action.selectedGrid.gridID].darkChessGrid, manager.Grids[action.targetGrid.gridID].darkChessGrid);
+                    attack.Invoke2(manager.Grids[action.selectedGrid.gridID].darkChessGrid, manager.Grids[action.targetGrid.gridID].darkChessGrid);
                     break;
             }
             Debug.Log("Do2");

@@ -64,7 +64,7 @@ public class AIPlayer3 : DarkChessPlayer
             r = rand.Next(manager.Grids.Length);
         }
         // A flip passes the same grid as both selection and target.
-        flip(manager.Grids[r].darkChessGrid, manager.Grids[r].darkChessGrid);
+        flip.Invoke2(manager.Grids[r].darkChessGrid, manager.Grids[r].darkChessGrid);
         judgement.EndTurn(this, manager.Grids[r].gameObject);
     }
 
@@ -147,13 +147,13 @@ public class AIPlayer3 : DarkChessPlayer
         switch (bestAction.type)
         {
             case DarkChessStruct.DarkChessActionStruct.ActionType.Flip:
-                flip(manager.Grids[bestAction.selectedGrid.gridID].darkChessGrid, manager.Grids[bestAction.targetGrid.gridID].darkChessGrid);
+                flip.Invoke2(manager.Grids[bestAction.selectedGrid.gridID].darkChessGrid, manager.Grids[bestAction.targetGrid.gridID].darkChessGrid);
                 break;
             case DarkChessStruct.DarkChessActionStruct.ActionType.Move:
-                move(manager.Grids[bestAction.selectedGrid.gridID].darkChessGrid, manager.Grids[bestAction.targetGrid.gridID].darkChessGrid);
+                move.Invoke2(manager.Grids[bestAction.selectedGrid.gridID].darkChessGrid, manager.Grids[bestAction.targetGrid.gridID].darkChessGrid);
                 break;
             case DarkChessStruct.DarkChessActionStruct.ActionType.Attack:
-                attack(manager.Grids[bestAction.selectedGrid.gridID].darkChessGrid, manager.Grids[bestAction.targetGrid.gridID].darkChessGrid);
+                attack.Invoke2(manager.Grids[bestAction.selectedGrid.gridID].darkChessGrid, manager.Grids[bestAction.targetGrid.gridID].darkChessGrid);
                 break;
         }
 

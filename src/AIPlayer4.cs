@@ -41,7 +41,7 @@ public class AIPlayer4 : DarkChessPlayer {
         while (!manager.Grids[r].isBack) {
             r = rand.Next(manager.Grids.Length);
         }
-        flip(manager.Grids[r].darkChessGrid, manager.Grids[r].darkChessGrid);
+        flip.Invoke2(manager.Grids[r].darkChessGrid, manager.Grids[r].darkChessGrid);
         judgement.EndTurn(this, manager.Grids[r].gameObject);
     }
 
@@ -120,13 +120,13 @@ public class AIPlayer4 : DarkChessPlayer {
     void ExecuteBestAction(DarkChessStruct.DarkChessActionStruct bestAction, bool changeTurn) {
         switch (bestAction.type) {
             case DarkChessStruct.DarkChessActionStruct.ActionType.Flip:
-                flip(manager.Grids[bestAction.selectedGrid.gridID].darkChessGrid, manager.Grids[bestAction.targetGrid.gridID].darkChessGrid);
+                flip.Invoke2(manager.Grids[bestAction.selectedGrid.gridID].darkChessGrid, manager.Grids[bestAction.targetGrid.gridID].darkChessGrid);
                 break;
             case DarkChessStruct.DarkChessActionStruct.ActionType.Move:
-                move(manager.Grids[bestAction.selectedGrid.gridID].darkChessGrid, manager.Grids[bestAction.targetGrid.gridID].darkChessGrid);
+                move.Invoke2(manager.Grids[bestAction.selectedGrid.gridID].darkChessGrid, manager.Grids[bestAction.targetGrid.gridID].darkChessGrid);
                 break;
             case DarkChessStruct.DarkChessActionStruct.ActionType.Attack:
-                attack(manager.Grids[bestAction.selectedGrid.gridID].darkChessGrid, manager.Grids[bestAction.targetGrid.gridID].darkChessGrid);
+                attack.Invoke2(manager.Grids[bestAction.selectedGrid.gridID].darkChessGrid, manager.Grids[bestAction.targetGrid.gridID].darkChessGrid);
                 break;
         }
 

@@ -4,8 +4,6 @@ using System.Collections.Generic;
 using System;
 using Newtonsoft.Json;
 
-[Serializable]
-public class JudgeEvent : UnityEngine.Events.UnityEvent<DarkChessColor, string> { }
 public class DarkChessGameRecorder : MonoBehaviour
 {
     [SerializeField]

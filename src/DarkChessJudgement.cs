@@ -323,7 +323,7 @@ public class DarkChessJudgement : MonoBehaviour {
     /// charge. Difficulties other than 1, 3, 5 charge nothing but still set flag.
     /// </summary>
     public void CostCoin() {
-        if (SceneTemp.mode == SceneTemp.PlayerMode.SinglePlayer) {
+        if (SceneTemp.mode == SceneTemp.PlayerMode.Single) {
             if (turnNum > 10 && !flag) {
                 if (SceneTemp.difficulty == 1) {
                     XPCoinManager.instance.CostCoinImmediate(20);
@@ -354,7 +354,7 @@ public class DarkChessJudgement : MonoBehaviour {
     /// CostCoin at most one charge applies per game.
     /// </summary>
     public void WinReward(DarkChessColor color, string winType) {
-        if (SceneTemp.mode == SceneTemp.PlayerMode.SinglePlayer) {
+        if (SceneTemp.mode == SceneTemp.PlayerMode.Single) {
             if (turnNum <= 10) {
                 if (SceneTemp.difficulty == 1) {
                     XPCoinManager.instance.CostCoinImmediate(20);

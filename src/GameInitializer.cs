@@ -108,7 +108,7 @@ public class GameInitializer : MonoBehaviour {
     /// AIPlayer an AIPlayer4, or the casts throw.
     /// </summary>
     public void GameModeInit() {
-        if (SceneTemp.mode == SceneTemp.PlayerMode.SinglePlayer) {
+        if (SceneTemp.mode == SceneTemp.PlayerMode.Single) {
             judgement.SetPlayers(new DarkChessPlayer[2] { Players[0], AIPlayer});
             judgement.SetClient((ClientPlayer)Players[0]);
             ((AIPlayer4)AIPlayer).SetDifficulty(SceneTemp.difficulty);

@@ -43,7 +43,7 @@ public class GameResultPanel : MonoBehaviour
     {
         Loading.Show();
 
-        if (SceneTemp.mode == SceneTemp.PlayerMode.Rank)
+        if (SceneTemp.mode == SceneTemp.PlayerMode.Single)
         {
             ClientPlayer _client = judgement.client;
             
@@ -80,7 +80,7 @@ public class GameResultPanel : MonoBehaviour
                 StringBuilder builder = new StringBuilder();
 
 				//如果是單機模式
-				if (SceneTemp.mode == SceneTemp.PlayerMode.Rank)
+				if (SceneTemp.mode == SceneTemp.PlayerMode.Single)
 				{
                     if (SceneTemp.difficulty == 1)
                     {
@@ -127,7 +127,7 @@ public class GameResultPanel : MonoBehaviour
                 NguiUtil.SetText(resultTitle, "戰敗");
                 rewardCoin.text = "+0";
 
-                if (SceneTemp.mode == SceneTemp.PlayerMode.Rank)
+                if (SceneTemp.mode == SceneTemp.PlayerMode.Single)
                 {
                     if (SceneTemp.difficulty == 1)
                     {                      

@@ -26,7 +26,7 @@ public class MissionRecorder : MonoBehaviour
     public void ReportMissions(DarkChessColor winner, string winType)
     {
         Debug.Log("Report missions");
-        if (SceneTemp.mode == DarkChessMode.Battle)
+        if (SceneTemp.mode == SceneTemp.PlayerMode.Single)
         {
             MissionList.instance.ReportBattle();
         }
