@@ -400,12 +400,14 @@ public class DarkChessJudgement : MonoBehaviour {
         } else {
             ChangeTurnEvent.Invoke(colorTurn, "Human");
         }
-        // Recurses when the new side cannot move; if neither side can, this recurses with no
+        // Recurses when the new side cannot move; the inner call hands the turn on, checks the
+        // end and starts the next player itself. If neither side can move, this recurses with no
         // stopping point.
         if (!CanMove(colorTurn)) {
             ForceChangeTurn2();
+            return;
         }
-        // CheckEndGame runs after the skip so a win or draw stops the next GoChess call.
+        // A win or draw stops the next GoChess call.
         if (!CheckEndGame()) {
             players[turnNum % players.Length].GoChess();
         }

@@ -123,7 +123,7 @@ public class UIPanel : MonoBehaviour
 
 /// <summary>Lays out its active children in rows of <c>columns</c> from the top left, each cell
 /// the size of the child's widget plus padding, when it is enabled and when repositionNow is set.</summary>
-public class UITable : UIWidget
+public class UITable : MonoBehaviour
 {
     public int columns = 1;
     public Vector2 padding;

@@ -33,6 +33,14 @@ namespace UnityEngine
 
         /// <summary>Loads a scene: objects made while it is built wake together afterwards, as
         /// they would when Unity loads them.</summary>
+        static readonly List<KeyValuePair<int, bool>> pendingLoads = new List<KeyValuePair<int, bool>>();
+
+        /// <summary>A load asked for by a script takes place at the start of the next frame.</summary>
+        internal static void RequestLoad(int index, bool additive)
+        {
+            pendingLoads.Add(new KeyValuePair<int, bool>(index, additive));
+        }
+
         public static void LoadScene(int index, bool additive)
         {
             if (!additive) foreach (var go in roots.ToArray()) Object.Destroy(go);
@@ -134,6 +142,7 @@ namespace UnityEngine
             Time.deltaTime = Time.unscaledDeltaTime * Time.timeScale;
             Time.time += Time.deltaTime;
             Time.frameCount++;
+            foreach (var load in pendingLoads.ToArray()) { pendingLoads.Remove(load); LoadScene(load.Key, load.Value); }
             List<MonoBehaviour> pending;
             while ((pending = Active().Where(b => !b.started).ToList()).Count > 0)
                 foreach (var b in pending)
@@ -250,7 +259,7 @@ namespace UnityEngine.SceneManagement
     {
         public static void LoadScene(int sceneBuildIndex, LoadSceneMode mode)
         {
-            Engine.LoadScene(sceneBuildIndex, mode == LoadSceneMode.Additive);
+            Engine.RequestLoad(sceneBuildIndex, mode == LoadSceneMode.Additive);
         }
 
         public static AsyncOperation LoadSceneAsync(int sceneBuildIndex, LoadSceneMode mode)

@@ -38,7 +38,8 @@ namespace UnityEngine.Events
                 var pass = given.Length > 0 ? given : args;
                 var m = target.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
                     .Where(x => x.Name == (string)p[1]).OrderByDescending(x => x.GetParameters().Length)
-                    .First(x => x.GetParameters().Length == pass.Length || x.GetParameters().Length == 0);
+                    .First(x => x.GetParameters().Length == 0 || (x.GetParameters().Length == pass.Length
+                        && x.GetParameters().Select((q, i) => pass[i] == null || q.ParameterType.IsInstanceOfType(pass[i])).All(ok => ok)));
                 try { m.Invoke(target, m.GetParameters().Length == 0 ? null : pass); }
                 catch (TargetInvocationException e) { ExceptionDispatchInfo.Capture(e.InnerException).Throw(); }
             }

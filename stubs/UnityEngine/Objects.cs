@@ -284,9 +284,7 @@ namespace UnityEngine
 
         static bool ByValue(Type t)
         {
-            return t.IsClass && t != typeof(string) && !typeof(Object).IsAssignableFrom(t) && !t.IsArray
-                && (typeof(Events.UnityEventBase).IsAssignableFrom(t) || t.IsDefined(typeof(SerializableAttribute), false))
-                && t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null;
+            return t.IsClass && !typeof(Object).IsAssignableFrom(t) && !t.IsArray && t.IsSerializable && !t.Assembly.Equals(typeof(object).Assembly);
         }
 
         internal static void FillSerialized(object obj, int depth)
@@ -294,10 +292,14 @@ namespace UnityEngine
             if (depth > 4) return;
             foreach (var f in Fields(obj.GetType(), typeof(Component)))
             {
-                if (!Serialized(f) && depth == 0) continue;
-                if (!ByValue(f.FieldType)) continue;
+                if ((!Serialized(f) && depth == 0) || !ByValue(f.FieldType)) continue;
                 object v = f.GetValue(obj);
-                if (v == null) { v = Activator.CreateInstance(f.FieldType, true); f.SetValue(obj, v); }
+                if (v == null)
+                {
+                    if (f.FieldType.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) == null) continue;
+                    v = Activator.CreateInstance(f.FieldType, true);
+                    f.SetValue(obj, v);
+                }
                 FillSerialized(v, depth + 1);
             }
         }

@@ -142,7 +142,7 @@ namespace UnityEngine
             }
         }
         public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
-        public static void LoadLevel(int index) { Engine.LoadScene(index, false); }
+        public static void LoadLevel(int index) { Engine.RequestLoad(index, false); }
         public static void Quit() { Engine.quitRequested = true; }
     }
 

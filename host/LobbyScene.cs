@@ -1,0 +1,48 @@
+// Scene 2, the lobby, built as the scene holds it (shared/scenes.md J1-J19).
+using UnityEngine;
+using static Build;
+
+public static class LobbyScene
+{
+    public static void Create()
+    {
+        Transform root = Go("Lobby").transform;
+        var sceneTemp = Go("SceneTemp", root).Add<SceneTemp>();
+        GameObject managers = Go("SceneManager", root);
+        var sceneManager = managers.Add<MySceneManagerInstance>();
+        var refresh = managers.Add<RefreshComponents>();
+
+        // The HUD: name, level, title, balances.
+        GameObject hudGo = Go("HUD", root);
+        var hud = hudGo.Add<MjHUD>();
+        hud.profilePic = Add<UITexture>(hudGo.transform, "ProfilePic");
+        hud.m_PlayerName = Label(hudGo.transform, "PlayerName");
+        hud.m_LevelValue = Label(hudGo.transform, "Level");
+        hud.m_CoinValue = Label(hudGo.transform, "Coin");
+        hud.m_StoneValue = Label(hudGo.transform, "Gem");
+        hud.m_TitleBack = Sprite(hudGo.transform, "TitleBack", "TitleBack");
+        hud.m_TitleWord = Sprite(hudGo.transform, "TitleWord", "");
+        hud.titleChanger = hudGo.Add<P5UI_125>();
+        hud.titleChanger.title = hud.m_TitleWord;
+        hud.background = Sprite(root, "Background", "LobbyBackground").gameObject;
+        hud.mailPanel = Go("MailPanel", root, false);
+        hud.checkinPanel = Go("CheckinPanel", root, false);
+
+        // The game modes: against the computer at three levels, or two players.
+        GameObject menu = Go("Menu", hudGo.transform);
+        hud.menu = menu;
+        int[] levels = { 1, 3, 5 };
+        int[] costs = { 20, 50, 100 };
+        for (int i = 0; i < levels.Length; i++)
+        {
+            var single = ScriptButton(menu.transform, "Single" + levels[i], new[] { "初級", "中級", "高級" }[i], sceneTemp, "SetDifficulty", levels[i]);
+            single.ClickEvent.AddPersistentListener(sceneManager, "AdditiveLoad", 3);
+            single.gameObject.Add<ConditionButton>().coinCondition = costs[i];
+        }
+        var two = ScriptButton(menu.transform, "TwoPlayers", "雙人對戰", sceneTemp, "SetMode", 1);
+        two.ClickEvent.AddPersistentListener(sceneManager, "AdditiveLoad", 3);
+        hud.LobbyContents = new[] { menu };
+
+        refresh.refreshEvents.AddPersistentListener(hud, "ReturnToMenu");
+    }
+}
