@@ -37,12 +37,17 @@ public static class LobbyScene
         {
             var single = ScriptButton(menu.transform, "Single" + levels[i], new[] { "初級", "中級", "高級" }[i], sceneTemp, "SetDifficulty", levels[i]);
             single.ClickEvent.AddPersistentListener(sceneManager, "AdditiveLoad", 3);
+            single.ClickEvent.AddPersistentListener(menu, "SetActive", false);
             single.gameObject.Add<ConditionButton>().coinCondition = costs[i];
         }
         var two = ScriptButton(menu.transform, "TwoPlayers", "雙人對戰", sceneTemp, "SetMode", 1);
         two.ClickEvent.AddPersistentListener(sceneManager, "AdditiveLoad", 3);
+        two.ClickEvent.AddPersistentListener(menu, "SetActive", false);
         hud.LobbyContents = new[] { menu };
 
+        // Back from a game: the menu shows again (its buttons recheck the coins) and the HUD
+        // takes the server's figures.
+        refresh.refreshEvents.AddPersistentListener(menu, "SetActive", true);
         refresh.refreshEvents.AddPersistentListener(hud, "ReturnToMenu");
     }
 }

@@ -35,8 +35,7 @@ public class GameResultPanel : MonoBehaviour
         builder.Append(_nextLevel.ToString("N0"));
         playerExp.text = builder.ToString();
 
-        // Integer division, so the value is 0 until xp reaches _nextLevel.
-        expBar.SetSlider(int.Parse(MjSave.instance.xp.ToString("F0")) / _nextLevel);
+        expBar.SetSlider((float)int.Parse(MjSave.instance.xp.ToString("F0")) / _nextLevel);
     }
 
     public void SetResult(DarkChessColor color, string winType)

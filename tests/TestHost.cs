@@ -57,3 +57,52 @@ static class TestHost
         Assert.True(Engine.errors.Count == 0, string.Join("\n", Engine.errors));
     }
 }
+
+/// <summary>The game scene's parts, and ways to lay out its board.</summary>
+static class Game
+{
+    public static DarkChessGameManager manager { get { return TestHost.Any<DarkChessGameManager>(); } }
+    public static DarkChessJudgement judgement { get { return TestHost.Any<DarkChessJudgement>(); } }
+
+    /// <summary>The grid whose ID is id, as a path the host can click.</summary>
+    public static string Cell(int id)
+    {
+        var grid = manager.Grids[id].transform;
+        int k = Enumerable.Range(0, grid.parent.childCount).First(i => grid.parent.GetChild(i) == grid);
+        return "Game/Board/GridTable/Grid#" + k;
+    }
+
+    /// <summary>Empties the board, then puts the pieces given face up (or face down).</summary>
+    public static void Lay(params object[] pieces)
+    {
+        foreach (var g in manager.Grids) { g.SetType(null); g.SetEmpty(); }
+        for (int i = 0; i < pieces.Length; i += 3)
+        {
+            var g = manager.Grids[(int)pieces[i]];
+            g.SetType(ChessTypeFactory.CreateChessType((string)pieces[i + 1]));
+            if ((bool)pieces[i + 2]) g.SetFront(); else g.darkChessGrid.SetState(DarkChessGrid.GridState.Back);
+        }
+    }
+
+    public static void StartSingle()
+    {
+        TestHost.Start(2);
+        TestHost.Do("click Lobby/HUD/Menu/Single1");
+        TestHost.WaitUntil(() => TestHost.Find<ClientPlayer>("Game/Players/Player1") != null
+            && TestHost.Find<ClientPlayer>("Game/Players/Player1").actionRemain == 1);
+    }
+
+    /// <summary>A single-player game in which the client has its colour and the turn.</summary>
+    public static DarkChessColor StartWithColour()
+    {
+        StartSingle();
+        var client = TestHost.Find<ClientPlayer>("Game/Players/Player1");
+        if (client.GetColor() == DarkChessColor.Neutral)
+        {
+            int first = manager.GetBackChess().First().darkChessGrid.gridID;
+            TestHost.Do("click " + Cell(first), "click " + Cell(first));
+            TestHost.WaitUntil(() => client.actionRemain == 1);
+        }
+        return client.GetColor();
+    }
+}
