@@ -144,9 +144,13 @@ public class DarkChessGameRecorder : MonoBehaviour
         {
             winner = DarkChessColor.Black;
         }
-        else
+        else if (save[5] == DarkChessColor.Red.ToString())
         {
             winner = DarkChessColor.Red;
+        }
+        else
+        {
+            winner = DarkChessColor.Neutral;
         }
 
         winType = save[6];

@@ -174,27 +174,27 @@ public class DarkChessGrid
         }
     }
     /// <summary>
-    /// Type transfer happens before the visual step, which reads the target's type and overwrites
-    /// it with its own type again.
+    /// The target takes the type first; this cell keeps its own until the visual step, which reads
+    /// it, has given it to the target, and is cleared last.
     /// </summary>
     public void Attack(DarkChessGrid target)
     {
         target.SetChessType(_chessType);
-        SetChessType(null);
 
         if (gridBehaviour != null && target.gridBehaviour != null)
         {
             gridBehaviour.Attack(target.gridBehaviour);
         }
+        SetChessType(null);
     }
     public void Move(DarkChessGrid target)
     {
         target.SetChessType(_chessType);
-        SetChessType(null);
 
         if (gridBehaviour != null && target.gridBehaviour != null)
         {
             gridBehaviour.MoveTo(target.gridBehaviour);
         }
+        SetChessType(null);
     }
 }

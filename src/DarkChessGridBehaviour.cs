@@ -113,8 +113,7 @@ public class DarkChessGridBehaviour : MonoBehaviour
 
     /// <summary>
     /// Order matters: the target is given the UI, front state and type before this cell clears
-    /// itself. The type is read from this cell's data, which Move/Attack in DarkChessGrid have
-    /// already nulled, so the target ends up with a null type there.
+    /// itself. The type is read from this cell's data.
     /// </summary>
     public void MoveTo(DarkChessGridBehaviour target)
     {
