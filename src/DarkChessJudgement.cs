@@ -167,6 +167,7 @@ public class DarkChessJudgement : MonoBehaviour {
         manager = GetComponent<DarkChessGameManager>();
 		colorTurn = DarkChessColor.Neutral;
 		turnNum = 0;
+		flag = false;
 		UnshowSelectHalo ();
         // A fresh dictionary is made every time, so both keys are always added.
         routes = new Dictionary<string, HashSet<DarkChessGridBehaviour>>();

@@ -251,9 +251,11 @@ public class MissionList {
 
     /// <summary>
     /// After the report returns, daily and achievement data are queried again whatever the error.
+    /// The next game starts a new report.
     /// </summary>
     public void ReportBattle() {
         GameServer.reportBattle(result, OnBattleReport);
+        result = null;
     }
     public void ReportBattle(JSONClass r) {
         GameServer.reportBattle(r, OnBattleReport);

@@ -12,11 +12,13 @@ public class MissionRecorder : MonoBehaviour
 
     /// <summary>
     /// The action is rebuilt from the given select and target grids, so the mission checks see
-    /// those grids rather than the ones stored in the original action.
+    /// those grids rather than the ones stored in the original action. Missions are built only in
+    /// Battle mode, so only then are they checked.
     /// </summary>
     public void MissionCheck(DarkChessAction action, DarkChessGrid select, DarkChessGrid target)
     {
-        MissionList.instance.CheckAllMissions(new DarkChessAction(action.name, select, target));
+        if (SceneTemp.mode == SceneTemp.PlayerMode.Single)
+            MissionList.instance.CheckAllMissions(new DarkChessAction(action.name, select, target));
     }
 
 

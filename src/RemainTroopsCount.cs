@@ -6,14 +6,14 @@ public class RemainTroopsCount : MonoBehaviour
     [SerializeField] UISprite[] sprites;
 
     /// <summary>
-    /// Dims the icons from index count upward; the icons below count are not changed here.
+    /// Dims the icons from index count upward and shows the icons below count in full.
     /// </summary>
     public void SetCount (int count )
     {
         //大於count的都應該是透明的
-        for (int i = sprites.Length-1; i >= count; i--)
+        for (int i = sprites.Length-1; i >= 0; i--)
         {
-            sprites[i].color = new Color(0.5f,0.5f,0.5f,0.5f);
+            sprites[i].color = i >= count ? new Color(0.5f,0.5f,0.5f,0.5f) : new Color(1,1,1,1);
         }
     }
 }

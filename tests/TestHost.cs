@@ -96,7 +96,14 @@ static class Game
     public static DarkChessColor StartWithColour()
     {
         StartSingle();
+        return ClientsTurn();
+    }
+
+    /// <summary>Waits for the client's turn, flipping a piece first if it has no colour yet.</summary>
+    public static DarkChessColor ClientsTurn()
+    {
         var client = TestHost.Find<ClientPlayer>("Game/Players/Player1");
+        TestHost.WaitUntil(() => manager.ready && client.actionRemain == 1);
         if (client.GetColor() == DarkChessColor.Neutral)
         {
             int first = manager.GetBackChess().First().darkChessGrid.gridID;
