@@ -44,6 +44,28 @@ public static class LobbyScene
         two.ClickEvent.AddPersistentListener(sceneManager, "AdditiveLoad", 3);
         two.ClickEvent.AddPersistentListener(menu, "SetActive", false);
         hud.LobbyContents = new[] { menu };
+        Transform prefabs = Go("Prefabs", root, false).transform;
+        Transform hidden = Go("PoolHolder", root, false).transform;
+
+        // Battle records: one row a saved record, newest first; a row replays its game.
+        GameObject records = Go("BattleRecordPanel", root, false);
+        hud.battleRecordPanel = records.Add<BattleRecordPanel>();
+        var row = Sprite(prefabs, "Record", "RecordRow").gameObject.Add<BattleRecordButton>();
+        row.PlayerName1 = Label(row.transform, "Player1");
+        row.PlayerName2 = Label(row.transform, "Player2");
+        row.time = Label(row.transform, "Time");
+        row.result = Label(row.transform, "Result");
+        row.button = row.gameObject.Add<ButtonScript>();
+        row.button.ClickEvent.AddPersistentListener(row, "ChageSceneTempRecord");
+        row.button.ClickEvent.AddPersistentListener(row, "NextScene");
+        row.button.ClickEvent.AddPersistentListener(records, "SetActive", false);
+        row.button.ClickEvent.AddPersistentListener(menu, "SetActive", false);
+        hud.battleRecordPanel.pool = Add<GameObjectPool>(records.transform, "Pool")
+            .Set("Prefab", row.gameObject).Set("usingTrans", Go("Rows", records.transform).transform).Set("usableTrans", hidden);
+        hud.battleRecordPanel.pool.executeOnStart = false;
+        hud.battleRecordPanel.scrollView = records.Add<UIScrollView>();
+        ScriptButton(records.transform, "Close", "關閉", records, "SetActive", false);
+        Button(menu.transform, "BattleRecords", "對戰紀錄").Add<OpenPanelButton>().panel = records;
 
         // Back from a game: the menu shows again (its buttons recheck the coins) and the HUD
         // takes the server's figures.

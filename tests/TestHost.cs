@@ -112,4 +112,23 @@ static class Game
         }
         return client.GetColor();
     }
+
+    public static void StartTwoPlayers()
+    {
+        TestHost.Start(2);
+        TestHost.Do("click Lobby/HUD/Menu/TwoPlayers");
+        TestHost.WaitUntil(() => manager != null && manager.ready && judgement.Players.Any(p => p.actionRemain == 1));
+    }
+
+    /// <summary>The debug strip's fixed board: black soldiers on 0 and 1, the red king on 2, face
+    /// down. The first seat flips the king, the second a soldier, the first the other soldier, and
+    /// the soldier takes the king.</summary>
+    public static string[] PlayTheFixedBoard()
+    {
+        TestHost.Do("click Game/HUD/Debug/AssignState");
+        foreach (var id in new[] { 2, 1, 0 })
+            TestHost.Do("click " + Game.Cell(id), "click " + Game.Cell(id));
+        TestHost.Do("click " + Game.Cell(1), "click " + Game.Cell(2));
+        return manager.Grids.Select(g => g.isEmpty ? "" : g.darkChessGrid.chessType.name).ToArray();
+    }
 }

@@ -8,30 +8,11 @@ public class TwoPlayerTests
     static DarkChessGameManager manager { get { return Game.manager; } }
     static DarkChessJudgement judgement { get { return Game.judgement; } }
 
-    static void StartTwoPlayers()
-    {
-        TestHost.Start(2);
-        TestHost.Do("click Lobby/HUD/Menu/TwoPlayers");
-        TestHost.WaitUntil(() => manager != null && manager.ready && judgement.Players.Any(p => p.actionRemain == 1));
-    }
-
-    /// <summary>The debug strip's fixed board: black soldiers on 0 and 1, the red king on 2, face
-    /// down. The first seat flips the king, the second a soldier, the first the other soldier, and
-    /// the soldier takes the king.</summary>
-    static string[] PlayTheFixedBoard()
-    {
-        TestHost.Do("click Game/HUD/Debug/AssignState");
-        foreach (var id in new[] { 2, 1, 0 })
-            TestHost.Do("click " + Game.Cell(id), "click " + Game.Cell(id));
-        TestHost.Do("click " + Game.Cell(1), "click " + Game.Cell(2));
-        return manager.Grids.Select(g => g.isEmpty ? "" : g.darkChessGrid.chessType.name).ToArray();
-    }
-
     [Fact]
     public void BothSeatsFlipAndOneCaptures()
     {
-        StartTwoPlayers();
-        var final = PlayTheFixedBoard();
+        Game.StartTwoPlayers();
+        var final = Game.PlayTheFixedBoard();
         Assert.Equal(new[] { "BlackSoilder", "", "BlackSoilder" }, final.Take(3));
         Assert.EndsWith("(1)", TestHost.Find<UILabel>("Game/PlayersState/RedPlayer/Name").text);
         Assert.EndsWith("(2)", TestHost.Find<UILabel>("Game/PlayersState/BlackPlayer/Name").text);
@@ -43,8 +24,8 @@ public class TwoPlayerTests
     [Fact]
     public void TheReplayEndsOnTheGamesBoard()
     {
-        StartTwoPlayers();
-        var final = PlayTheFixedBoard();
+        Game.StartTwoPlayers();
+        var final = Game.PlayTheFixedBoard();
         TestHost.Find<DarkChessGameRecorder>("Game/Recorder").playSpeed = 20;
         TestHost.Do("click Game/HUD/MenuBox/PlayRecord");
         Assert.True(manager.Grids.Take(3).All(g => g.isBack));
@@ -58,8 +39,8 @@ public class TwoPlayerTests
     [Fact]
     public void ARematchDealsAFreshBoard()
     {
-        StartTwoPlayers();
-        PlayTheFixedBoard();
+        Game.StartTwoPlayers();
+        Game.PlayTheFixedBoard();
         TestHost.Do("click Game/HUD/MenuBox/Replay");
         Assert.False(Program.Find("Game/HUD/ResultPanel").activeSelf);
         TestHost.WaitUntil(() => manager.ready && judgement.Players.Any(p => p.actionRemain == 1));
