@@ -24,6 +24,8 @@ public static class GameScene
         // The board: grids in a 4-column table, pieces on a layer in the same local frame.
         GameObject board = Go("Board", root);
         board.transform.localPosition = new Vector3(-150, 350, 0);
+        board.Add<DecorationScript>().Set("sprite", Sprite(board.transform, "Chessboard", ""))
+            .Set("equipType", ChessItem.Equipment.EquipType.Chessboard);
         var manager = board.Add<DarkChessGameManager>();
         var judgement = board.Add<DarkChessJudgement>();
         var table = Add<UITable>(board.transform, "GridTable");

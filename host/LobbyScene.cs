@@ -1,4 +1,5 @@
 // Scene 2, the lobby, built as the scene holds it (shared/scenes.md J1-J19).
+using System.Linq;
 using UnityEngine;
 using static Build;
 
@@ -67,9 +68,75 @@ public static class LobbyScene
         ScriptButton(records.transform, "Close", "關閉", records, "SetActive", false);
         Button(menu.transform, "BattleRecords", "對戰紀錄").Add<OpenPanelButton>().panel = records;
 
+        // The looks the player has equipped.
+        UISprite head = Sprite(hudGo.transform, "PlayerHead", "");
+        var headUpdate = hudGo.Add<PlayerHeadUpdate>().Set("HeadSprite", head);
+        hudGo.Add<DecorationScript>().Set("sprite", Sprite(hudGo.transform, "Character", "")).Set("equipType", ChessItem.Equipment.EquipType.Character);
+
+        // Store and inventory: one block an item, on tabs by kind.
+        var atlas = Go("AllGoodAtlas", prefabs).Add<UIAtlas>();
+        var block = Go("Item", prefabs).Add<ItemBlock>();
+        GameObject use = Button(block.transform, "Use", "");
+        GameObject owned = Sprite(block.transform, "Owned", "ButtonGrey").gameObject;
+        block.Set("itemCode", Label(block.transform, "Name")).Set("itemSprite", Sprite(block.transform, "Picture", ""))
+            .Set("itemQty", Label(block.transform, "Qty")).Set("ClickableButton", use)
+            .Set("ClickableButtonLabel", use.GetComponentInChildren<UILabel>(true)).Set("UnclickableButton", owned)
+            .Set("UnclickableButtonLabel", Label(owned.transform, "Label")).Set("button", use.Add<ButtonScript>());
+        use.GetComponent<ButtonScript>().ClickEvent.AddPersistentListener(block, "ItemUse");
+        string[] tabs = { "ChessBase", "Chessboard", "Character", "Font", "PlayerHead" };
+
+        GameObject storePanel = Go("StorePanel", root, false);
+        var store = storePanel.Add<StoreManager>();
+        store.itemBlockPool = ItemPool(storePanel.transform, block.gameObject, hidden);
+        store.itemListScrollView = storePanel.Add<UIScrollView>();
+        store.goodAtlas = atlas;
+        store.width = 120;
+        Transform storeTabs = Go("Tabs", storePanel.transform).transform;
+        foreach (string tab in tabs.Concat(new[] { "Coin" }))
+            ScriptButton(storeTabs, tab, tab, store, "Refresh", tab);
+        ScriptButton(storePanel.transform, "Close", "關閉", storePanel, "SetActive", false);
+        Button(menu.transform, "Store", "商店").Add<OpenPanelButton>().panel = storePanel;
+
+        GameObject inventoryPanel = Go("InventoryPanel", root, false);
+        var inventory = inventoryPanel.Add<InventoryManager>();
+        inventory.itemBlockPool = ItemPool(inventoryPanel.transform, block.gameObject, hidden);
+        inventory.itemListScrollView = inventoryPanel.Add<UIScrollView>();
+        inventory.atlasList = new[] { atlas };
+        inventory.width = 120;
+        inventory.playerHead = headUpdate;
+        Transform inventoryTabs = Go("Tabs", inventoryPanel.transform).transform;
+        foreach (string tab in tabs)
+            ScriptButton(inventoryTabs, tab, tab, inventory, "Refresh", tab);
+        ScriptButton(inventoryPanel.transform, "Close", "關閉", inventoryPanel, "SetActive", false);
+        Button(menu.transform, "Inventory", "背包").Add<OpenPanelButton>().panel = inventoryPanel;
+
+        // The avatar: pick a head and confirm it.
+        GameObject headPanel = Go("ChangeHeadPanel", root, false);
+        var changeHead = headPanel.Add<ChangeHeadPanel>();
+        var heads = new UISprite[3];
+        for (int i = 0; i < heads.Length; i++)
+        {
+            heads[i] = Sprite(headPanel.transform, "PlayerHead00" + i, "PlayerHead00" + i);
+            heads[i].transform.localPosition = new Vector3(120 * i, 0, 0);
+            heads[i].gameObject.Add<ButtonScript>().ClickEvent.AddPersistentListener(changeHead, "Select");
+        }
+        changeHead.Set("currentPlayerHead", head).Set("selectableHeads", heads)
+            .Set("selectHalo", Sprite(headPanel.transform, "SelectHalo", "SelectHalo"));
+        var confirm = ScriptButton(headPanel.transform, "Confirm", "確定", changeHead, "Confirm");
+        confirm.ClickEvent.AddPersistentListener(headUpdate, "Refresh");
+        confirm.ClickEvent.AddPersistentListener(headPanel, "SetActive", false);
+        ScriptButton(headPanel.transform, "Close", "關閉", headPanel, "SetActive", false);
+        Button(menu.transform, "ChangeHead", "更換頭像").Add<OpenPanelButton>().panel = headPanel;
+
         // Back from a game: the menu shows again (its buttons recheck the coins) and the HUD
         // takes the server's figures.
         refresh.refreshEvents.AddPersistentListener(menu, "SetActive", true);
         refresh.refreshEvents.AddPersistentListener(hud, "ReturnToMenu");
+    }
+
+    static GameObjectPool ItemPool(Transform panel, GameObject prefab, Transform hidden)
+    {
+        return Add<GameObjectPool>(panel, "Pool").Set("Prefab", prefab)
+            .Set("usingTrans", Go("Items", panel).transform).Set("usableTrans", hidden);
     }
 }

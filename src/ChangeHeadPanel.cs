@@ -47,6 +47,8 @@ public class ChangeHeadPanel : MonoBehaviour {
 		// null.
 		currentPlayerHead.spriteName = selectedHead.spriteName;
 		SceneTemp.playerHead = selectedHead.spriteName;
+		ChessItem.PlayerEquipment.Equip(ChessItem.ItemFactory.GetItem(SceneTemp.playerHead) as ChessItem.Equipment);
+		ChessItem.PlayerEquipment.SaveEquipmentSession();
 	}
 	
 	public void SaveHead(){
