@@ -27,7 +27,15 @@ public static class LobbyScene
         hud.titleChanger.title = hud.m_TitleWord;
         hud.background = Sprite(root, "Background", "LobbyBackground").gameObject;
         hud.mailPanel = Go("MailPanel", root, false);
+
+        // Check-in: 28 days; pressing a day shows its tooltip, releasing today's claims it.
         hud.checkinPanel = Go("CheckinPanel", root, false);
+        var checkin = hud.checkinPanel.Add<CheckinTab>();
+        checkin.dayLabel = Label(hud.checkinPanel.transform, "Day");
+        Transform days = Go("Days", hud.checkinPanel.transform).transform;
+        for (int i = 0; i < checkin.buttons.Length; i++)
+            checkin.buttons[i] = Reward(days, "Day" + (i + 1));
+        ScriptButton(hud.checkinPanel.transform, "Close", "關閉", hud.checkinPanel, "SetActive", false);
 
         // The game modes: against the computer at three levels, or two players.
         GameObject menu = Go("Menu", hudGo.transform);
@@ -128,6 +136,20 @@ public static class LobbyScene
         ScriptButton(headPanel.transform, "Close", "關閉", headPanel, "SetActive", false);
         Button(menu.transform, "ChangeHead", "更換頭像").Add<OpenPanelButton>().panel = headPanel;
 
+        // Daily missions: one row a mission, cloned from the first.
+        GameObject dailyPanel = Go("DailyPanel", root, false);
+        var daily = dailyPanel.Add<DailyPanel>();
+        var mission = Go("Mission", Go("Rows", dailyPanel.transform).transform).Add<DailyButt>();
+        mission.rewardSprite = Reward(mission.transform, "Reward");
+        mission.desLabel = Label(mission.transform, "Description");
+        mission.collectButton = Button(mission.transform, "Collect", "").GetComponent<UISprite>();
+        mission.collectLabel = mission.collectButton.GetComponentInChildren<UILabel>(true);
+        mission.collectButton.gameObject.Add<ButtonScript>().ClickEvent.AddPersistentListener(mission, "Collect");
+        daily.button = mission;
+        ScriptButton(dailyPanel.transform, "Close", "關閉", dailyPanel, "SetActive", false);
+        Button(menu.transform, "DailyMissions", "每日任務").Add<OpenPanelButton>().panel = dailyPanel;
+        Button(menu.transform, "Checkin", "簽到").Add<OpenPanelButton>().panel = hud.checkinPanel;
+
         // Back from a game: the menu shows again (its buttons recheck the coins) and the HUD
         // takes the server's figures.
         refresh.refreshEvents.AddPersistentListener(menu, "SetActive", true);
@@ -138,5 +160,18 @@ public static class LobbyScene
     {
         return Add<GameObjectPool>(panel, "Pool").Set("Prefab", prefab)
             .Set("usingTrans", Go("Items", panel).transform).Set("usableTrans", hidden);
+    }
+
+    /// <summary>A reward square: picture, amount, and a tick once claimed.</summary>
+    static CheckinButt Reward(Transform parent, string name)
+    {
+        var reward = Sprite(parent, name, "CheckinDay").gameObject.Add<CheckinButt>();
+        reward.gameObject.Add<BoxCollider>();
+        reward.mySprite = reward.GetComponent<UISprite>();
+        reward.itemSprite = Sprite(reward.transform, "Picture", "");
+        reward.tick = Sprite(reward.transform, "Tick", "Tick");
+        reward.tick.enabled = false;
+        reward.qtyLabel = Label(reward.transform, "Amount");
+        return reward;
     }
 }

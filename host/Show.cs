@@ -11,6 +11,7 @@ public static class Show
         var text = new StringBuilder();
         if (from != null) Node(from.transform, 0, text);
         else foreach (var root in Engine.Roots.Where(g => g.activeSelf)) Node(root.transform, 0, text);
+        if (from == null && UITooltip.shown != null) text.Append("tooltip \"").Append(UITooltip.shown).Append("\"\n");
         return text.ToString();
     }
 

@@ -64,12 +64,17 @@ public class MjSave
         Time.timeScale = speed;
     }
 
+    /// <summary>
+    /// Changes a balance and shows it on the lobby's HUD.
+    /// </summary>
     public static void earnCurrency(InGameCurrency currency, double amount)
     {
         if (currency == InGameCurrency.coin)
             instance.coin += amount;
         else if (currency == InGameCurrency.gem)
             instance.gem += amount;
+        if (MjHUD.instance != null)
+            MjHUD.instance.updateHUD();
     }
 
     public static void pay(InGameCurrency currency, int amount)

@@ -13,6 +13,7 @@ public class EndTests
     {
         DarkChessColor mine = Game.StartWithColour();
         Game.Lay(9, mine + "King", true, 12, Other(mine) + "Car", true);
+        int coins = (int)MjSave.instance.coin, serverCoins = GameServer.playerStats["coin"].AsInt;
         TestHost.Do("click Game/HUD/Controls/Surrender");
 
         Assert.True(Shown("Game/HUD/ResultPanel"));
@@ -25,8 +26,8 @@ public class EndTests
         Assert.True(report["kingnodead"]["dataValueAchieve"].AsInt == 1);
         Assert.Equal(-20, report["coin"].AsInt);
         // The entry cost of a short game and the loss: locally, and on the server.
-        Assert.Equal(960, (int)MjSave.instance.coin);
-        Assert.Equal(960, GameServer.playerStats["coin"].AsInt);
+        Assert.Equal(coins - 40, (int)MjSave.instance.coin);
+        Assert.Equal(serverCoins - 40, GameServer.playerStats["coin"].AsInt);
         Assert.Equal(1, GameServer.Achieve["kingnodead"].AsInt);
         TestHost.NoErrors();
     }

@@ -77,10 +77,11 @@ public class ItemTests
         Assert.Throws<InvalidOperationException>(() => TestHost.Do("click Lobby/StorePanel/Items/Item#0/Owned"));
 
         // A coin pack stays buyable and credits its coins.
+        int coins = (int)MjSave.instance.coin;
         TestHost.Do("click Lobby/StorePanel/Tabs/Coin", "click Lobby/StorePanel/Items/Item#0/Use", "click ConfirmationWindow/OK");
         Assert.Equal("購買", Button("Lobby/StorePanel/Items/Item#0"));
-        Assert.Equal(4000, (int)MjSave.instance.coin);
-        Assert.Equal(4000, GameServer.playerStats["coin"].AsInt);
+        Assert.Equal(coins + 3000, (int)MjSave.instance.coin);
+        Assert.Equal(coins + 3000, GameServer.playerStats["coin"].AsInt);
         TestHost.NoErrors();
     }
 }
