@@ -150,10 +150,79 @@ public static class LobbyScene
         Button(menu.transform, "DailyMissions", "每日任務").Add<OpenPanelButton>().panel = dailyPanel;
         Button(menu.transform, "Checkin", "簽到").Add<OpenPanelButton>().panel = hud.checkinPanel;
 
+        // The profile, with the wins achievement and the weekly rank in sprite digits.
+        GameObject profilePanel = Go("ProfilePanel", root, false);
+        var profile = profilePanel.Add<MjProfile>();
+        Transform p = profilePanel.transform;
+        profile.playerName = Label(p, "Name");
+        profile.playerLevel = Label(p, "Level");
+        profile.playerExp = Label(p, "Exp");
+        GameObject bar = Go("ExpBar", p);
+        profile.expBar = bar.Add<ControllableBarScript>().Set("slider", bar.Add<UISlider>());
+        profile.playerWinCount = Label(p, "Wins");
+        profile.playerCoin = Label(p, "Coin");
+        profile.playerGem = Label(p, "Gem");
+        profile.playerID = Label(p, "ID");
+        profile.playerPWD = Label(p, "TransferCode");
+        profile.fbBindButton = ScriptButton(p, "BindFacebook", "綁定Facebook", profile, "bindFB").gameObject;
+        profile.gBindButton = ScriptButton(p, "BindGoogle", "綁定Google", profile, "bindG").gameObject;
+        Label(p, "Victories").gameObject.Add<AchieveLabel>().achieve = "victory";
+        GameObject rank = Go("WeeklyRank", p);
+        var digits = rank.Add<SpriteNumber>();
+        digits.m_HeadText = "Rank_";
+        digits.m_Number = Enumerable.Range(0, 5).Select(i => Sprite(rank.transform, "Digit" + i, "")).ToArray();
+        digits.m_Dot = new[] { Sprite(rank.transform, "Dot", "Rank_Dot").gameObject };
+        digits.m_Table = rank.Add<UITable>();
+        rank.Add<WorldRankUpdate>().Set("spriteNumber", digits);
+        ScriptButton(p, "Close", "關閉", profilePanel, "SetActive", false);
+        Button(menu.transform, "Profile", "個人資料").Add<OpenPanelButton>().panel = profilePanel;
+
+        // Friends: eight rows that follow the scroll over the whole list, or the empty message.
+        GameObject friendPanel = Go("FriendPanel", root, false);
+        var friends = friendPanel.Add<ExistFriendPanel>();
+        GameObject friendPage = Go("FriendPage", friendPanel.transform);
+        GameObject searchPage = Go("SearchPage", friendPanel.transform, false);
+        Label(searchPage.transform, "Title", "搜尋好友");
+        friends.m_DataScrollView = Go("ScrollView", friendPage.transform);
+        friends.myPanel = friends.m_DataScrollView.Add<UIPanel>();
+        friends.panelTrans = Go("Content", friends.m_DataScrollView.transform).transform;
+        for (int i = 0; i < friends.buttons.Length; i++)
+        {
+            friends.buttons[i] = Add<FriendButt>(friends.panelTrans, "Friend" + i);
+            friends.buttons[i].transform.localPosition = new Vector3(0, -90 * i, 0);
+            friends.buttons[i].nameLabel = Label(friends.buttons[i].transform, "Name");
+        }
+        friends.m_emptyDataMessage = Label(friendPage.transform, "Empty", "尚無好友").gameObject;
+        friends.sendMail = Go("SendMail", friendPanel.transform, false);
+        Transform friendTabs = Go("Tabs", friendPanel.transform).transform;
+        var friendTab = Button(friendTabs, "Friends", "好友").Add<ButtonRadioSwitchPanel>();
+        friendTab.showPanels = new[] { friendPage };
+        friendTab.hidePanels = new[] { searchPage };
+        var searchTab = Button(friendTabs, "Search", "搜尋").Add<ButtonRadioSwitchPanel>();
+        searchTab.showPanels = new[] { searchPage };
+        searchTab.hidePanels = new[] { friendPage };
+        friends.m_CahngePageButton = searchTab;
+        ScriptButton(friendPage.transform, "ToSearch", "搜尋好友", friends, "OnToSearchButtonClick");
+        ScriptButton(friendPanel.transform, "Close", "關閉", friendPanel, "SetActive", false);
+        Button(menu.transform, "Friends", "好友").Add<OpenPanelButton>().panel = friendPanel;
+
         // Back from a game: the menu shows again (its buttons recheck the coins) and the HUD
         // takes the server's figures.
         refresh.refreshEvents.AddPersistentListener(menu, "SetActive", true);
         refresh.refreshEvents.AddPersistentListener(hud, "ReturnToMenu");
+
+        // The login window opens over the lobby; the HUD shows once the player is in.
+        GameObject loginGo = Go("LoginWindow", root);
+        var login = loginGo.Add<DarknessChessLogin>();
+        login.UID = Label(loginGo.transform, "UID");
+        login.InheritCode = Label(loginGo.transform, "InheritCode");
+        login.Fail = Label(loginGo.transform, "Fail", "登入失敗", false).gameObject;
+        var signIn = Go("SignIn", root, false).Add<SignInFlow>();
+        signIn.hud = hud;
+        login.Success = new[] { hudGo, signIn.gameObject };
+        Button(loginGo.transform, "Login", "登入").Add<LoginButton>().Window = login;
+        hudGo.SetActive(false);
+        ScriptButton(menu.transform, "Logout", "登出", hud, "Logout");
     }
 
     static GameObjectPool ItemPool(Transform panel, GameObject prefab, Transform hidden)

@@ -35,7 +35,6 @@ public static class Program
         Engine.sceneBuilder = Scenes.Create;
         Engine.LoadScene(scene, false);
         Engine.Frame();
-        Scenes.AfterLoad(scene);
     }
 
     /// <summary>Runs one command; false on quit.</summary>

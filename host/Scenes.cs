@@ -15,13 +15,18 @@ public static class Scenes
         }
     }
 
-    /// <summary>What the sign-in flow does once the player is in: the texts of the player's
-    /// language load and the lobby's HUD starts.</summary>
-    public static void AfterLoad(int index)
+}
+
+/// <summary>The maker's sign-in flow, which is not in the code: once the player is in, the texts of
+/// the player's language load and the lobby's HUD starts.</summary>
+public class SignInFlow : MonoBehaviour
+{
+    public MjHUD hud;
+
+    void OnEnable()
     {
-        if (index != 2) return;
         GameServer.SetLang(SystemSettings.SettingData.instance.language);
         GameServer.getLanguage((error, table) => TextLocalization.Language.appendLanguage(table));
-        MjHUD.instance.Init();
+        hud.Init();
     }
 }

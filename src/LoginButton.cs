@@ -6,10 +6,12 @@ public class LoginButton : MonoBehaviour
 
     /// <summary>
     /// The login succeeds only when both fields are empty. Otherwise the fields are cleared and the
-    /// failure panel is shown.
+    /// failure panel is shown. Only the press of a touch logs in; its release does nothing.
     /// </summary>
-    void OnPress()
+    void OnPress(bool pressed)
     {
+        if (!pressed)
+            return;
         if (Window.UID.text == string.Empty && Window.InheritCode.text == string.Empty)
         {
             for (int i = 0; i < Window.Success.Length; i++)

@@ -43,8 +43,7 @@ public class MjProfile : MonoBehaviour {
         text.Append('/');
         text.Append(levelUp.ToString("N0"));
         playerExp.text = text.ToString();
-        // Integer division: the bar is 0 until xp reaches xphi, and xphi of 0 throws.
-        expBar.SetSlider(int.Parse(MjSave.instance.xp.ToString()) / levelUp);
+        expBar.SetSlider((float)int.Parse(MjSave.instance.xp.ToString()) / levelUp);
 
         text = new StringBuilder();
         text.Append(StringFunction.MjCoinString(MjSave.instance.coin));

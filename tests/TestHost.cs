@@ -11,7 +11,7 @@ using Xunit;
 /// and drives it with the host's commands.</summary>
 static class TestHost
 {
-    public static void Start(int scene, SceneTemp.PlayerMode mode = SceneTemp.PlayerMode.Single)
+    public static void Start(int scene, SceneTemp.PlayerMode mode = SceneTemp.PlayerMode.Single, bool login = true)
     {
         PlayerPrefs.path = Path.Combine(Path.GetTempPath(), "darkchess-test-" + Guid.NewGuid() + ".json");
         PlayerPrefs.Reload();
@@ -25,6 +25,7 @@ static class TestHost
         Engine.errors.Clear();
         Engine.quitRequested = false;
         Program.Start(scene);
+        if (scene == 2 && login) Do("click Lobby/LoginWindow/Login");
     }
 
     public static string Do(params string[] commands)
