@@ -206,6 +206,85 @@ public static class LobbyScene
         ScriptButton(friendPanel.transform, "Close", "關閉", friendPanel, "SetActive", false);
         Button(menu.transform, "Friends", "好友").Add<OpenPanelButton>().panel = friendPanel;
 
+        // The mahjong game's control holds the language atlases.
+        var mahjong = Go("MjGameControl", root).Add<MjGameControl>();
+        string[] languages = { "zh-tw", "en", "jp" };
+        mahjong.UIAtlases = languages.Select(l => Go("UI_" + l, prefabs).Add<UIAtlas>()).ToArray();
+        mahjong.MJAtlases = languages.Select(l => Go("MJ_" + l, prefabs).Add<UIAtlas>()).ToArray();
+        Sprite(hudGo.transform, "Logo", "Logo").gameObject.Add<LocalizedSprite>().isUIAtlas = true;
+        var banner = Go("Banner", hudGo.transform).Add<SpriteRenderer>();
+        banner.gameObject.Add<LocalizedSpriteRender>().sprites = new[] { new Sprite("Banner_zh-tw"), new Sprite("Banner_en") };
+
+        // Options: music and sound, each a slider with ON and OFF toggles.
+        GameObject optionsGo = Go("OptionPanel", root, false);
+        var options = optionsGo.Add<OptionPanel>();
+        foreach (string kind in new[] { "bgm", "sound" })
+        {
+            Transform optionRow = Go(kind == "bgm" ? "Music" : "Sound", optionsGo.transform).transform;
+            var on = Button(optionRow, "ON", "ON").Add<UIToggle>();
+            var off = Button(optionRow, "OFF", "OFF").Add<UIToggle>();
+            on.value = true;
+            on.group = off.group = kind == "bgm" ? 1 : 2;
+            var slider = Go("Volume", optionRow).Add<UISlider>();
+            slider.onChange.Add(new EventDelegate(kind == "bgm" ? (EventDelegate.Callback)options.BGMVolumeChange : options.SoundVolumeChange));
+            options.Set(kind + "ON", on).Set(kind + "OFF", off).Set(kind + "Volume", slider);
+        }
+        ScriptButton(optionsGo.transform, "Close", "關閉", optionsGo, "SetActive", false);
+        Button(menu.transform, "Options", "設定").Add<OpenPanelButton>().panel = optionsGo;
+
+        // The setting bar slides open with music, sound, speed, language and exit.
+        var settingBar = Go("SettingBar", hudGo.transform).Add<SysSettingBar>();
+        settingBar.m_MaxTime = 0.3f;
+        settingBar.m_ClosePos = new Vector3(0, -100, 0);
+        settingBar.m_OpenPos = new Vector3(0, 100, 0);
+        settingBar.m_MovePanel = Go("Panel", settingBar.transform).transform;
+        settingBar.m_SettingButton = Button(settingBar.transform, "Setting", "設定");
+        settingBar.m_Arrow = Sprite(settingBar.m_MovePanel, "Arrow", "Arrow");
+        settingBar.m_Arrow.gameObject.Add<BoxCollider>();
+        settingBar.m_BackWallButton = Button(settingBar.transform, "BackWall", "");
+        settingBar.m_fuctionGroup = Go("Functions", settingBar.m_MovePanel);
+        Transform functions = settingBar.m_fuctionGroup.transform;
+        settingBar.m_MusicButton = Button(functions, "Music", "音樂");
+        settingBar.m_musicSwitch = Label(settingBar.m_MusicButton.transform, "Switch");
+        settingBar.m_SoundButton = Button(functions, "Sound", "音效");
+        settingBar.m_soundSwitch = Label(settingBar.m_SoundButton.transform, "Switch");
+        settingBar.m_SpeedButton = Button(functions, "Speed", "速度");
+        settingBar.m_speedValue = Label(settingBar.m_SpeedButton.transform, "Value");
+        settingBar.m_LanguageButton = Button(functions, "Language", "語言");
+        settingBar.m_ExitButton = Button(functions, "Exit", "離開");
+
+        // Credits roll up once shown; the button forwards its click to the panel.
+        GameObject creditPanel = Go("CreditPanel", root, false);
+        var roll = Label(creditPanel.transform, "Credits", "暗棋 製作群").gameObject.Add<UIAnimation>();
+        roll.animType = UIAnimation.AnimationType.Move;
+        roll.easeType = EaseFunction.EaseType.QuadraticOut;
+        roll.y = true;
+        roll.startPos = new Vector3(0, -300, 0);
+        roll.endPos = new Vector3(0, 300, 0);
+        roll.duration = 2f;
+        creditPanel.Add<CreditPanel>().Set("animation", roll);
+        ScriptButton(creditPanel.transform, "Close", "關閉", creditPanel, "SetActive", false);
+        Button(menu.transform, "Credits", "製作群").Add<NGUIControlEvents>().Wire("OnClickEvent", creditPanel, "SetActive", true);
+
+        // Help opens and closes by press; a lamp switches between two colours; the character
+        // changes at random.
+        GameObject help = Label(root, "HelpPanel", "點選棋子翻開，同色棋子可移動或吃子。", false).gameObject;
+        Button(menu.transform, "Help", "說明").Add<MultiActivate>().ActiveTarget = new[] { help };
+        Button(help.transform, "Close", "關閉").Add<MultiActivate>().InactiveTarget = new[] { help };
+        var lampColour = Sprite(hudGo.transform, "Lamp", "Lamp").gameObject.Add<UIAnimationColor>();
+        lampColour.startColor = new Color(1, 1, 1, 1);
+        lampColour.targetColor = new Color(1, 0.8f, 0.2f, 1);
+        lampColour.speed = 0.5f;
+        var lamp = Button(hudGo.transform, "LampSwitch", "").Add<SwitchScript>();
+        lamp.ClickableStateGO = Sprite(lamp.transform, "Off", "Switch_Off").gameObject;
+        lamp.ClickedStateGO = Sprite(lamp.transform, "On", "Switch_On", false).gameObject;
+        lamp.ClickEvent.AddPersistentListener(lampColour, "StartMove", true);
+        lamp.SwitchOnEvent.AddPersistentListener(lampColour, "StartMove", false);
+        atlas.spriteNames.AddRange(Enumerable.Range(0, 14).Select(i => "Character0" + i.ToString("00")));
+        UISprite character = hudGo.GetComponent<DecorationScript>().Get("sprite") as UISprite;
+        character.atlas = atlas;
+        ScriptButton(hudGo.transform, "RandomCharacter", "換角色", hudGo.Add<RandomChageCharacter>().Set("character", character), "RandomChange");
+
         // Back from a game: the menu shows again (its buttons recheck the coins) and the HUD
         // takes the server's figures.
         refresh.refreshEvents.AddPersistentListener(menu, "SetActive", true);

@@ -22,7 +22,10 @@ public static class Show
         var label = t.GetComponent<UILabel>();
         if (label != null && label.enabled) text.Append(" \"").Append(label.text).Append('"');
         var sprite = t.GetComponent<UISprite>();
-        if (sprite != null && sprite.enabled && !string.IsNullOrEmpty(sprite.spriteName)) text.Append(" [").Append(sprite.spriteName).Append(']');
+        if (sprite != null && sprite.enabled && !string.IsNullOrEmpty(sprite.spriteName))
+            text.Append(" [").Append(sprite.spriteName).Append(sprite.atlas != null ? "@" + sprite.atlas.name : "").Append(']');
+        var renderer = t.GetComponent<SpriteRenderer>();
+        if (renderer != null && renderer.sprite != null) text.Append(" {").Append(renderer.sprite.name).Append('}');
         var toggle = t.GetComponent<UIToggle>();
         if (toggle != null) text.Append(toggle.value ? " (on)" : " (off)");
         var slider = t.GetComponent<UISlider>();

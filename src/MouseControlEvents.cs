@@ -49,7 +49,7 @@ public class MouseControlEvents : MonoBehaviour
 		OnMouseDragEvent.Invoke();
 
 		UIEventListener.VoidDelegate vD = InvokeMouseDown ;
-		UIEventListener.Get(null).onClick += vD;
+		UIEventListener.Get(gameObject).onClick += vD;
 
 	}
 	private void InvokeMouseDown(GameObject obj)

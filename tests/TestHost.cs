@@ -14,8 +14,14 @@ static class TestHost
     public static void Start(int scene, SceneTemp.PlayerMode mode = SceneTemp.PlayerMode.Single, bool login = true)
     {
         PlayerPrefs.path = Path.Combine(Path.GetTempPath(), "darkchess-test-" + Guid.NewGuid() + ".json");
-        PlayerPrefs.Reload();
         ZallaDexLogin.GameServer.Load(null);
+        Restart(scene, mode, login);
+    }
+
+    /// <summary>Starts the program again on the same saved data, as after quitting it.</summary>
+    public static void Restart(int scene = 2, SceneTemp.PlayerMode mode = SceneTemp.PlayerMode.Single, bool login = true)
+    {
+        PlayerPrefs.Reload();
         MjSave.Reset();
         foreach (var t in new[] { typeof(ChessItem.PlayerEquipment), typeof(SystemSettings.SettingData), typeof(MissionList) })
             t.GetField("_instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);

@@ -74,14 +74,19 @@ public class EventDelegate
     }
 }
 
+/// <summary>Toggles of one group above 0 are radio buttons: turning one on turns the others off.</summary>
 public class UIToggle : MonoBehaviour
 {
     public bool value;
+    public int group;
     public List<EventDelegate> onChange = new List<EventDelegate>();
     public void Set(bool state)
     {
         if (state == value) return;
         value = state;
+        if (state && group > 0)
+            foreach (var other in Engine.Roots.SelectMany(g => g.GetComponentsInChildren<UIToggle>()))
+                if (other != this && other.group == group) other.Set(false);
         EventDelegate.Execute(onChange);
     }
     void OnClick() { Set(!value); }

@@ -147,9 +147,31 @@ namespace UnityEngine
             while ((pending = Active().Where(b => !b.started).ToList()).Count > 0)
                 foreach (var b in pending)
                     if (!b.started && b.gameObject.activeInHierarchy && b.enabled) { b.started = true; Send(b, "Start"); }
+            MouseMessages();
             foreach (var b in Active())
                 if (b.started && b.enabled && b.gameObject.activeInHierarchy) Send(b, "Update");
             foreach (var co in coroutines.ToArray()) co.Step();
+        }
+
+        static GameObject mouseOver;
+
+        /// <summary>The mouse messages of a click to the collider under it: enter, over and down in
+        /// the frame of the press; drag, up and exit in the next, when the button is let go.</summary>
+        static void MouseMessages()
+        {
+            string[] messages;
+            if (Time.frameCount == Input.downFrame)
+            {
+                var camera = roots.SelectMany(g => g.GetComponentsInChildren<Camera>()).FirstOrDefault();
+                RaycastHit hit;
+                mouseOver = camera != null && Physics.Raycast(camera.ScreenPointToRay(Input.mousePosition), out hit, float.MaxValue, ~0)
+                    ? hit.collider.gameObject : null;
+                messages = new[] { "OnMouseEnter", "OnMouseOver", "OnMouseDown" };
+            }
+            else if (Time.frameCount == Input.downFrame + 1) messages = new[] { "OnMouseDrag", "OnMouseUp", "OnMouseExit" };
+            else return;
+            if (mouseOver == null) return;
+            foreach (var m in messages) foreach (var c in mouseOver.components.ToArray()) Send(c, m);
         }
 
         /// <summary>Runs frames for that many seconds of the clock, about sixty a second.</summary>

@@ -264,7 +264,7 @@ namespace UnityEngine
     }
 
     /// <summary>Copies objects for Instantiate and gives fresh components the instances that loading
-    /// a scene would give their serialized fields.</summary>
+    /// a scene would give their serialized fields: events, serializable classes, empty arrays.</summary>
     internal static class Cloner
     {
         const BindingFlags All = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
@@ -292,7 +292,10 @@ namespace UnityEngine
             if (depth > 4) return;
             foreach (var f in Fields(obj.GetType(), typeof(Component)))
             {
-                if ((!Serialized(f) && depth == 0) || !ByValue(f.FieldType)) continue;
+                if (!Serialized(f) && depth == 0) continue;
+                if (f.FieldType.IsArray && f.GetValue(obj) == null)
+                    f.SetValue(obj, Array.CreateInstance(f.FieldType.GetElementType(), 0));
+                if (!ByValue(f.FieldType)) continue;
                 object v = f.GetValue(obj);
                 if (v == null)
                 {
