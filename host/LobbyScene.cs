@@ -206,6 +206,28 @@ public static class LobbyScene
         ScriptButton(friendPanel.transform, "Close", "關閉", friendPanel, "SetActive", false);
         Button(menu.transform, "Friends", "好友").Add<OpenPanelButton>().panel = friendPanel;
 
+        // The custom rooms of the multiplayer server: one row a room, cloned from the template.
+        GameObject roomPanel = Go("RoomListPanel", root, false);
+        var roomList = Go("Rooms", roomPanel.transform).Add<MjRoomList>();
+        roomList.panel = roomPanel.Add<UIPanel>();
+        var roomRow = Sprite(roomList.transform, "Room", "RoomRow", false).gameObject.Add<MjRoomItem>();
+        roomRow.gameObject.Add<BoxCollider>();
+        roomRow.availLable = Label(roomRow.transform, "Access");
+        roomRow.roundLabel = Label(roomRow.transform, "Games");
+        roomRow.timeLabel = Label(roomRow.transform, "Seconds");
+        roomRow.playerCountLabel = Label(roomRow.transform, "Seats");
+        roomRow.plus = Label(roomRow.transform, "Plus", "+");
+        roomRow.dim = Sprite(roomRow.transform, "Dim", "Dim");
+        ScriptButton(roomRow.transform, "Players", "玩家", roomRow, "ShowPlayers");
+        roomList.template = roomRow;
+        GameObject showPlayers = Go("ShowPlayer", roomPanel.transform, false);
+        roomList.showPlayer = showPlayers.Add<MjShowPlayer>();
+        roomList.showPlayer.host = Label(showPlayers.transform, "Host");
+        roomList.showPlayer.players = Label(showPlayers.transform, "Players");
+        ScriptButton(showPlayers.transform, "Close", "關閉", showPlayers, "SetActive", false);
+        ScriptButton(roomPanel.transform, "Close", "關閉", roomPanel, "SetActive", false);
+        Button(menu.transform, "CustomRooms", "自訂房間").Add<OpenPanelButton>().panel = roomPanel;
+
         // The mahjong game's control holds the language atlases.
         var mahjong = Go("MjGameControl", root).Add<MjGameControl>();
         string[] languages = { "zh-tw", "en", "jp" };

@@ -315,7 +315,7 @@ namespace ZalladexConnection
             {
                 var room = all[i];
                 if (types.Split(',').Contains(room["roomType"].Value) && times.Split(',').Contains(room["timeLimit"].Value)
-                    && modes.Split(',').Contains((room["mode"].AsInt & ~4).ToString()))
+                    && modes.Split(',').Contains(room["mode"].Value))
                     rooms.Add(room);
             }
             var r = new JSONClass();
