@@ -9,6 +9,7 @@ public static class Scenes
     {
         switch (index)
         {
+            case 1: BoardGameScene.Create(); break;
             case 2: LobbyScene.Create(); break;
             case 3: GameScene.Create(); break;
             default: throw new ArgumentException("no scene " + index);

@@ -40,6 +40,8 @@ public static class Show
     /// child Grid#(4r+c). Face-down pieces show as ■, empty cells as ·.</summary>
     public static string Board()
     {
+        var game = Engine.Roots.SelectMany(g => g.GetComponentsInChildren<ChessGame>()).FirstOrDefault();
+        if (game != null) return SpriteBoard(game);
         var manager = Engine.Roots.SelectMany(g => g.GetComponentsInChildren<DarkChessGameManager>()).FirstOrDefault();
         if (manager == null || manager.Grids == null) return "no board\n";
         var judgement = manager.GetComponent<DarkChessJudgement>();
@@ -55,6 +57,33 @@ public static class Show
                 var grid = table.GetChild(4 * r + c).GetComponent<DarkChessGridBehaviour>();
                 string cell = grid.isEmpty ? "·" : grid.isBack ? "■" : grid.darkChessGrid.chessType.name;
                 text.Append(cell.PadRight(14));
+            }
+            text.Append('\n');
+        }
+        return text.ToString();
+    }
+
+    /// <summary>The sprite board: four rows of eight squares, IDs 1-32 from the top left, each
+    /// with the screen point a `mouse` click needs. Face-down ■, empty ·, selected *.</summary>
+    static string SpriteBoard(ChessGame game)
+    {
+        var text = new StringBuilder();
+        text.Append("you: ").Append(game.PlayerTeam).Append(game.PlayerTurn ? ", your turn" : ", computer's turn")
+            .Append(", winner: ").Append(game.WinTeam).Append('\n');
+        var pieces = game.gameObject.GetComponentsInChildren<ChessObject>(true);
+        var center = BoardGameScene.ScreenCenter;
+        text.Append("       ");
+        for (int c = 0; c < 8; c++) text.Append(("x=" + (int)(pieces.Length > c ? center.x + pieces[c].transform.position.x * 100 : 0)).PadRight(13));
+        text.Append('\n');
+        for (int r = 0; r * 8 < pieces.Length; r++)
+        {
+            text.Append(("y=" + (int)(center.y + pieces[r * 8].transform.position.y * 100)).PadRight(7));
+            for (int c = 0; c < 8 && r * 8 + c < pieces.Length; c++)
+            {
+                var p = pieces[r * 8 + c];
+                string cell = !p.gameObject.activeSelf ? "·" : !p.Face.gameObject.activeSelf ? "■" : p.Face.sprite.name.Replace("Chess_", "");
+                if (p.gameObject.activeSelf && p.Selecter.gameObject.activeSelf) cell += "*";
+                text.Append(cell.PadRight(13));
             }
             text.Append('\n');
         }

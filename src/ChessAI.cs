@@ -34,9 +34,9 @@ public class ChessAI : MonoBehaviour {
             while (PutSoldier) {
 
                 Try += 1;
-                // The int overload of Random.Range excludes the maximum, so Index runs from 1 to
-                // Length - 1.
-                int Index = Random.Range(1, MainGame.SurviveChess.Length);
+                // The int overload of Random.Range excludes the maximum, so Index runs from 0 to
+                // Length - 1: any surviving piece.
+                int Index = Random.Range(0, MainGame.SurviveChess.Length);
 
                 // An inactive Face marks a piece that is still face down.
                 if (!MainGame.SurviveChess[Index].Face.gameObject.activeSelf)   {

@@ -147,10 +147,22 @@ namespace UnityEngine
             while ((pending = Active().Where(b => !b.started).ToList()).Count > 0)
                 foreach (var b in pending)
                     if (!b.started && b.gameObject.activeInHierarchy && b.enabled) { b.started = true; Send(b, "Start"); }
+            Visibility();
             MouseMessages();
             foreach (var b in Active())
                 if (b.started && b.enabled && b.gameObject.activeInHierarchy) Send(b, "Update");
             foreach (var co in coroutines.ToArray()) co.Step();
+        }
+
+        /// <summary>A renderer that first stands active in a scene with a camera becomes visible.</summary>
+        static void Visibility()
+        {
+            if (!roots.Any(g => g.GetComponentsInChildren<Camera>().Length > 0)) return;
+            foreach (var r in roots.SelectMany(g => g.GetComponentsInChildren<Renderer>()).Where(r => !r.visible).ToList())
+            {
+                r.visible = true;
+                r.gameObject.SendMessage("OnBecameVisible");
+            }
         }
 
         static GameObject mouseOver;

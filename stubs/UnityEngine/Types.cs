@@ -169,6 +169,7 @@ namespace UnityEngine
 
     public class Renderer : Component
     {
+        internal bool visible;
         public Vector3 size = new Vector3(1, 1, 0);
         public Bounds bounds { get { return new Bounds { center = transform.position, extents = size * 0.5f }; } }
     }
