@@ -130,25 +130,31 @@ public static class GameScene
         var background = Sprite(hud, "SystemBackground", "Background", false).gameObject.Add<SystemBackground>();
         var initializer = Go("Initializer", root).Add<GameInitializer>();
         var sceneManager = Go("SceneManager", root).Add<MySceneManagerInstance>();
-        menuBox.ReplayButton = MenuButton(menu.transform, "Replay", "再來一局", initializer, "ReInit");
-        menuBox.ReplayButton.GetComponent<ButtonScript>().ClickEvent.AddPersistentListener(initializer, "ReplayCost");
-        menuBox.PlayRecordButton = MenuButton(menu.transform, "PlayRecord", "觀看記錄", initializer, "RecorderPlayBuild");
-        var watch = menuBox.PlayRecordButton.GetComponent<ButtonScript>().ClickEvent;
-        watch.AddPersistentListener(recorder, "PlayInit");
-        watch.AddPersistentListener(recorder, "Play");
-        menuBox.ExitGameButton = MenuButton(menu.transform, "ExitGame", "離開", sceneManager, "UnloadScene", 3);
-        menuBox.ResumeGameButton = MenuButton(menu.transform, "ResumeGame", "繼續", menuBox, "CloseBox");
-        foreach (UISprite b in new[] { menuBox.ReplayButton, menuBox.PlayRecordButton, menuBox.ResumeGameButton })
-            b.GetComponent<ButtonScript>().ClickEvent.AddPersistentListener(background, "CloseBox");
-        menuBox.ReplayButton.GetComponent<ButtonScript>().ClickEvent.AddPersistentListener(menuBox, "CloseBox");
-        menuBox.PlayRecordButton.GetComponent<ButtonScript>().ClickEvent.AddPersistentListener(menuBox, "CloseBox");
-        menuBox.ReplayButton.GetComponent<ButtonScript>().ClickEvent.AddPersistentListener(result, "SetActive", false);
-        menuBox.ReplayButton.GetComponent<ButtonScript>().ClickEvent.AddPersistentListener(winner, "SetActive", false);
-        menuBox.PlayRecordButton.GetComponent<ButtonScript>().ClickEvent.AddPersistentListener(result, "SetActive", false);
-        menuBox.PlayRecordButton.GetComponent<ButtonScript>().ClickEvent.AddPersistentListener(winner, "SetActive", false);
+        // The menu: a rematch or watching the game just played close the menu and the result;
+        // leaving unloads the game; resuming closes the menu.
+        var replay = ScriptButton(menu.transform, "Replay", "再來一局", initializer, "ReInit");
+        replay.ClickEvent.AddPersistentListener(initializer, "ReplayCost");
+        var watch = ScriptButton(menu.transform, "PlayRecord", "觀看記錄", initializer, "RecorderPlayBuild");
+        watch.ClickEvent.AddPersistentListener(recorder, "PlayInit");
+        watch.ClickEvent.AddPersistentListener(recorder, "Play");
+        foreach (var button in new[] { replay, watch })
+        {
+            button.ClickEvent.AddPersistentListener(result, "SetActive", false);
+            button.ClickEvent.AddPersistentListener(winner, "SetActive", false);
+        }
+        var resume = ScriptButton(menu.transform, "ResumeGame", "繼續", menuBox, "CloseBox");
+        foreach (var button in new[] { replay, watch, resume })
+        {
+            button.ClickEvent.AddPersistentListener(menuBox, "CloseBox");
+            button.ClickEvent.AddPersistentListener(background, "CloseBox");
+        }
+        menuBox.ReplayButton = replay.GetComponent<UISprite>();
+        menuBox.PlayRecordButton = watch.GetComponent<UISprite>();
+        menuBox.ResumeGameButton = resume.GetComponent<UISprite>();
+        menuBox.ExitGameButton = ScriptButton(menu.transform, "ExitGame", "離開", sceneManager, "UnloadScene", 3).GetComponent<UISprite>();
         var openMenu = ScriptButton(controls.transform, "Menu", "選單", background, "ShowBox", 128f);
         openMenu.ClickEvent.AddPersistentListener(menuBox, "ShowBox", 2);
-        var quit = ScriptButton(menu.transform, "Quit", "結束遊戲", initializer, "QuitGame");
+        ScriptButton(menu.transform, "Quit", "結束遊戲", initializer, "QuitGame");
 
         judgement.Wire("EndGameEvent", timer, "StopCountDown", false);
         judgement.Wire("EndGameEvent", computer, "StopAIPlayer");
@@ -210,10 +216,5 @@ public static class GameScene
             rows[k].Set("sprites", icons);
         }
         return result.Set("counts", rows);
-    }
-
-    static UISprite MenuButton(Transform parent, string name, string text, Object target, string method, params object[] args)
-    {
-        return ScriptButton(parent, name, text, target, method, args).GetComponent<UISprite>();
     }
 }
