@@ -26,6 +26,9 @@ public static class Show
             text.Append(" [").Append(sprite.spriteName).Append(sprite.atlas != null ? "@" + sprite.atlas.name : "").Append(']');
         var renderer = t.GetComponent<SpriteRenderer>();
         if (renderer != null && renderer.sprite != null) text.Append(" {").Append(renderer.sprite.name).Append('}');
+        var widget = t.GetComponent<UIWidget>();
+        if (widget != null && (widget.color.r < 1 || widget.color.g < 1 || widget.color.b < 1 || widget.color.a < 1))
+            text.Append(string.Format(CultureInfo.InvariantCulture, " (tint {0:0.##} {1:0.##} {2:0.##} {3:0.##})", widget.color.r, widget.color.g, widget.color.b, widget.color.a));
         var toggle = t.GetComponent<UIToggle>();
         if (toggle != null) text.Append(toggle.value ? " (on)" : " (off)");
         var slider = t.GetComponent<UISlider>();
