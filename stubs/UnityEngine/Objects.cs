@@ -250,6 +250,14 @@ namespace UnityEngine
             else if (!was && now) Engine.Activated(gameObject);
         }
 
+        /// <summary>Moves a copy under its parent without the messages, before it has woken.</summary>
+        internal void SetParentQuiet(Transform newParent)
+        {
+            Engine.roots.Remove(gameObject);
+            newParent.children.Add(this);
+            _parent = newParent;
+        }
+
         public int childCount { get { return children.Count; } }
         public Transform GetChild(int i) { return children[i]; }
         public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }
@@ -380,16 +388,6 @@ namespace UnityEngine
             object target;
             if (d.Target == null || !map.TryGetValue(d.Target, out target)) return d;
             return Delegate.CreateDelegate(d.GetType(), target, d.Method);
-        }
-    }
-
-    public static class TransformExtensions
-    {
-        internal static void SetParentQuiet(this Transform t, Transform parent)
-        {
-            Engine.roots.Remove(t.gameObject);
-            parent.children.Add(t);
-            typeof(Transform).GetField("_parent", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(t, parent);
         }
     }
 }
