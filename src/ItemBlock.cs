@@ -25,6 +25,7 @@ public class ItemBlock : MonoBehaviour {
 	UILabel UnclickableButtonLabel;
 
 	public bool showQtyWhenLessOne;
+	ItemCost price;
 
 	[SerializeField]
 	ButtonScript button;
@@ -75,7 +76,10 @@ public class ItemBlock : MonoBehaviour {
 
 	}
 	void Buy(){
-		ConfirmationWindow.Create(TextLocalization.Language.text(""), new ItemCost(InGameCurrency.gem, 10), ConfirmWindowCallBack);
+		// The price is the item's exchange rate, which is what the server charges.
+		var rate = System.Array.Find(ZallaDexLogin.GameServer.ExchangeRate, r => r.to == itemData.itemName);
+		price = new ItemCost((InGameCurrency)System.Enum.Parse(typeof(InGameCurrency), rate.from), rate.pay);
+		ConfirmationWindow.Create(TextLocalization.Language.text(""), price, ConfirmWindowCallBack);
 	}
 	public void SetState(State state){
 		this.buttonState = state;
@@ -96,13 +100,14 @@ public class ItemBlock : MonoBehaviour {
 		}
 	}
 	/// <summary>
-	/// On a successful buy, equipment refreshes its tab, while coin packs credit the coins locally
-	/// and then report them to the server as earned.
+	/// On a successful buy, the price is paid locally as the server took it; equipment refreshes
+	/// its tab, while coin packs credit the coins locally and then report them to the server as earned.
 	/// </summary>
 	public void ItemQueryCallBack(string error, string message){
 		if (error != null) {
 			return;
 		}
+		MjSave.pay (price);
 		if (message != null) {
 
 		}

@@ -76,12 +76,15 @@ public class ItemTests
         Assert.Throws<InvalidOperationException>(() => TestHost.Do("click Lobby/StorePanel/Items/Item#0/Use"));
         Assert.Throws<InvalidOperationException>(() => TestHost.Do("click Lobby/StorePanel/Items/Item#0/Owned"));
 
-        // A coin pack stays buyable and credits its coins.
+        // A coin pack asks its price, stays buyable, credits its coins and takes the gems.
         int coins = (int)MjSave.instance.coin;
-        TestHost.Do("click Lobby/StorePanel/Tabs/Coin", "click Lobby/StorePanel/Items/Item#0/Use", "click ConfirmationWindow/OK");
-        Assert.Equal("購買", Button("Lobby/StorePanel/Items/Item#0"));
-        Assert.Equal(coins + 3000, (int)MjSave.instance.coin);
-        Assert.Equal(coins + 3000, GameServer.playerStats["coin"].AsInt);
+        TestHost.Do("click Lobby/StorePanel/Tabs/Coin", "click Lobby/StorePanel/Items/Item#1/Use");
+        Assert.Equal("15 鑽石", TestHost.Find<UILabel>("ConfirmationWindow/Cost").text);
+        TestHost.Do("click ConfirmationWindow/OK");
+        Assert.Equal("購買", Button("Lobby/StorePanel/Items/Item#1"));
+        Assert.Equal(coins + 5000, (int)MjSave.instance.coin);
+        Assert.Equal(coins + 5000, GameServer.playerStats["coin"].AsInt);
+        Assert.Equal("55", TestHost.Find<UILabel>("Lobby/HUD/Gem").text);
         TestHost.NoErrors();
     }
 }
