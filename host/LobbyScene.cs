@@ -52,7 +52,6 @@ public static class LobbyScene
         var two = ScriptButton(menu.transform, "TwoPlayers", "雙人對戰", sceneTemp, "SetMode", 1);
         two.ClickEvent.AddPersistentListener(sceneManager, "AdditiveLoad", 3);
         two.ClickEvent.AddPersistentListener(menu, "SetActive", false);
-        hud.LobbyContents = new[] { menu };
         Transform prefabs = Go("Prefabs", root, false).transform;
         Transform hidden = Go("PoolHolder", root, false).transform;
 
@@ -76,10 +75,13 @@ public static class LobbyScene
         ScriptButton(records.transform, "Close", "關閉", records, "SetActive", false);
         Button(menu.transform, "BattleRecords", "對戰紀錄").Add<OpenPanelButton>().panel = records;
 
-        // The looks the player has equipped.
+        // The looks the player has equipped. The character is the lobby's contents: hidden while a
+        // panel is open, it reads the equipment again when shown.
         UISprite head = Sprite(hudGo.transform, "PlayerHead", "");
         var headUpdate = hudGo.Add<PlayerHeadUpdate>().Set("HeadSprite", head);
-        hudGo.Add<DecorationScript>().Set("sprite", Sprite(hudGo.transform, "Character", "")).Set("equipType", ChessItem.Equipment.EquipType.Character);
+        UISprite character = Sprite(hudGo.transform, "Character", "");
+        character.gameObject.Add<DecorationScript>().Set("sprite", character).Set("equipType", ChessItem.Equipment.EquipType.Character);
+        hud.LobbyContents = new[] { character.gameObject };
 
         // Store and inventory: one block an item, on tabs by kind.
         var atlas = Go("AllGoodAtlas", prefabs).Add<UIAtlas>();
@@ -303,7 +305,6 @@ public static class LobbyScene
         lamp.ClickEvent.AddPersistentListener(lampColour, "StartMove", true);
         lamp.SwitchOnEvent.AddPersistentListener(lampColour, "StartMove", false);
         atlas.spriteNames.AddRange(Enumerable.Range(0, 14).Select(i => "Character0" + i.ToString("00")));
-        UISprite character = hudGo.GetComponent<DecorationScript>().Get("sprite") as UISprite;
         character.atlas = atlas;
         ScriptButton(hudGo.transform, "RandomCharacter", "換角色", hudGo.Add<RandomChageCharacter>().Set("character", character), "RandomChange");
 

@@ -85,6 +85,8 @@ public class ButtonGeneric : MonoBehaviour
 
 /// <summary>
 /// Opens one panel at a time: opening a panel closes the one open before, and Open(null) closes it.
+/// The lobby's contents hide while a panel is open and show again once it is closed, by Open(null)
+/// or by the panel's own buttons.
 /// </summary>
 public class OpenPanelButton : MonoBehaviour
 {
@@ -96,6 +98,12 @@ public class OpenPanelButton : MonoBehaviour
         Open(panel);
     }
 
+    void Update()
+    {
+        if (opened != null && !opened.activeSelf)
+            Open(null);
+    }
+
     public static void Open(GameObject panel)
     {
         if (opened != null && opened != panel)
@@ -103,6 +111,7 @@ public class OpenPanelButton : MonoBehaviour
         opened = panel;
         if (panel != null)
             panel.SetActive(true);
+        MjHUD.inLobby(panel == null);
     }
 }
 
