@@ -84,22 +84,22 @@ public class GameResultPanel : MonoBehaviour
                     if (SceneTemp.difficulty == 1)
                     {
                         // The displayed amount differs from the coins added; for difficulty 1 the
-                        // label shows +30 while 10 is passed to AddCoin and pay.
+                        // label shows +30 while 10 is passed to AddCoin and earned.
                         builder.Append("+30");
                         MissionList.instance.AddCoin(10);
-                        MjSave.pay(InGameCurrency.coin, 10);
+                        MjSave.earnCurrency(InGameCurrency.coin, 10);
                     }
                     else if (SceneTemp.difficulty == 3)
                     {
                         builder.Append("+80");
                         MissionList.instance.AddCoin(30);
-                        MjSave.pay(InGameCurrency.coin, 30);
+                        MjSave.earnCurrency(InGameCurrency.coin, 30);
                     }
                     else if (SceneTemp.difficulty == 5)
                     {
                         builder.Append("+150");
                         MissionList.instance.AddCoin(50);
-                        MjSave.pay(InGameCurrency.coin, 50);
+                        MjSave.earnCurrency(InGameCurrency.coin, 50);
                     }
                     else
                     {
@@ -120,6 +120,7 @@ public class GameResultPanel : MonoBehaviour
                 NguiUtil.SetText(bonusLabel, "+"+ bonusValue);
 
                 MissionList.instance.AddCoin(bonusValue);
+                MjSave.earnCurrency(InGameCurrency.coin, bonusValue);
             }
             else
             {

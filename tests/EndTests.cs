@@ -70,8 +70,12 @@ public class EndTests
         DarkChessColor mine = Game.StartWithColour();
         var panel = TestHost.Find<GameResultPanel>("Game/HUD/ResultPanel");
         var title = TestHost.Find<UILabel>("Game/HUD/ResultPanel/Title");
+        int coins = GameServer.playerStats["coin"].AsInt;
         panel.SetResult(mine, "victory");
         Assert.Equal("勝利", title.text);
+        // The win's coins and bonus are earned on the HUD as the server credits them.
+        Assert.True(GameServer.playerStats["coin"].AsInt > coins);
+        Assert.Equal(StringFunction.MjCoinString(GameServer.playerStats["coin"].AsDouble), TestHost.Find<UILabel>("Lobby/HUD/Coin").text);
         panel.SetResult(Other(mine), "surrender");
         Assert.Equal("勝利", title.text);
         panel.SetResult(mine, "surrender");
