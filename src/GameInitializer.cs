@@ -144,7 +144,7 @@ public class GameInitializer : MonoBehaviour {
     /// difficulties cost nothing.
     /// </summary>
     public void ReplayCost() {
-        if (judgement.TurnNum < 10) {
+        if (SceneTemp.mode == SceneTemp.PlayerMode.Single && judgement.TurnNum < 10) {
             if (SceneTemp.difficulty == 1) {
                 XPCoinManager.instance.CostCoinImmediate(20);
             } else if (SceneTemp.difficulty == 3) {

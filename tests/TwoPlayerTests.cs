@@ -41,8 +41,10 @@ public class TwoPlayerTests
     {
         Game.StartTwoPlayers();
         Game.PlayTheFixedBoard();
+        double coins = MjSave.instance.coin;
         TestHost.Do("click Game/HUD/MenuBox/Replay");
         Assert.False(Program.Find("Game/HUD/ResultPanel").activeSelf);
+        Assert.Equal(coins, MjSave.instance.coin);
         TestHost.WaitUntil(() => manager.ready && judgement.Players.Any(p => p.actionRemain == 1));
         Assert.Equal(32, manager.GetBackChess().Count);
         Assert.Equal(0, judgement.TurnNum);
