@@ -127,15 +127,15 @@ public class UIPanel : MonoBehaviour
 }
 
 /// <summary>Lays out its active children in rows of <c>columns</c> from the top left, each cell
-/// the size of the child's widget plus padding, when it is enabled and when repositionNow is set.</summary>
+/// the size of the child's widget plus padding, when it is enabled, and then switches itself off;
+/// setting repositionNow enables it again.</summary>
 public class UITable : MonoBehaviour
 {
     public int columns = 1;
     public Vector2 padding;
-    public bool repositionNow;
+    public bool repositionNow { set { if (value) enabled = true; } }
 
-    void OnEnable() { Reposition(); }
-    void Update() { if (repositionNow) { repositionNow = false; Reposition(); } }
+    void OnEnable() { Reposition(); enabled = false; }
 
     public void Reposition()
     {
