@@ -56,6 +56,10 @@ public static class Program
                 Find(words[1]).GetComponent<UISlider>().value = float.Parse(words[2], CultureInfo.InvariantCulture);
                 Engine.Frame();
                 break;
+            case "drag":
+                string[] by = words[2].Split(' ');
+                Drag(Find(words[1]), float.Parse(by[0], CultureInfo.InvariantCulture), float.Parse(by[1], CultureInfo.InvariantCulture));
+                break;
             case "mouse":
                 Input.Click(new Vector3(float.Parse(words[1], CultureInfo.InvariantCulture), float.Parse(words[2], CultureInfo.InvariantCulture), 0));
                 Engine.Frame();
@@ -88,6 +92,20 @@ public static class Program
         go.SendMessage("OnPress", true);
         go.SendMessage("OnPress", false);
         go.SendMessage("OnClick");
+    }
+
+    /// <summary>A finger's drag: the object moves by (dx, dy) in steps of at most 10 units, a frame
+    /// each, with NGUI's OnDrag message for each step.</summary>
+    public static void Drag(GameObject go, float dx, float dy)
+    {
+        int steps = Math.Max(1, (int)Math.Ceiling(Math.Max(Math.Abs(dx), Math.Abs(dy)) / 10));
+        var step = new Vector2(dx / steps, dy / steps);
+        for (int i = 0; i < steps; i++)
+        {
+            go.transform.localPosition += new Vector3(step.x, step.y, 0);
+            go.SendMessage("OnDrag", step);
+            Engine.Frame();
+        }
     }
 
     /// <summary>Names from a scene root joined by '/'; "Name#k" is the k-th child of that name.</summary>

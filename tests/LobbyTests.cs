@@ -74,24 +74,18 @@ public class LobbyTests
     }
 
     [Fact]
-    public void TheFriendListPagesWithTheScroll()
+    public void TheFriendListPagesWhenDragged()
     {
         TestHost.Start(2);
         TestHost.Do("click Lobby/HUD/Menu/Friends");
         Assert.Equal("朋友01", TestHost.Find<UILabel>("Lobby/FriendPanel/FriendPage/ScrollView/Content/Friend0/Name").text);
         Assert.Equal("朋友08", TestHost.Find<UILabel>("Lobby/FriendPanel/FriendPage/ScrollView/Content/Friend7/Name").text);
-        var content = Program.Find("Lobby/FriendPanel/FriendPage/ScrollView/Content").transform;
-        for (int i = 0; i < 4; i++)
-        {
-            content.localPosition = new Vector3(0, 200, 0);
-            TestHost.Do("wait 0.02");
-        }
+        TestHost.Do("drag Lobby/FriendPanel/FriendPage/ScrollView/Content 0 400");
         // Ten friends in eight rows: the list stops two friends down.
         Assert.Equal("朋友03", TestHost.Find<UILabel>("Lobby/FriendPanel/FriendPage/ScrollView/Content/Friend0/Name").text);
         Assert.Equal("朋友10", TestHost.Find<UILabel>("Lobby/FriendPanel/FriendPage/ScrollView/Content/Friend7/Name").text);
-        content.localPosition = new Vector3(0, 0, 0);
-        TestHost.Do("wait 0.02");
-        Assert.Equal("朋友02", TestHost.Find<UILabel>("Lobby/FriendPanel/FriendPage/ScrollView/Content/Friend0/Name").text);
+        TestHost.Do("drag Lobby/FriendPanel/FriendPage/ScrollView/Content 0 -400");
+        Assert.Equal("朋友01", TestHost.Find<UILabel>("Lobby/FriendPanel/FriendPage/ScrollView/Content/Friend0/Name").text);
 
         TestHost.Do("click Lobby/FriendPanel/FriendPage/ToSearch");
         Assert.True(Shown("Lobby/FriendPanel/SearchPage"));
