@@ -156,7 +156,7 @@ public class MjRoomItem : MBehaviour {
 
     void OnInviteSent(string error, string message)
     {
-
+        Loading.Hide();
     }
 
     public void ShowPlayers()

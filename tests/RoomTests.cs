@@ -31,6 +31,8 @@ public class RoomTests
         Assert.Equal(203, MjGameControl.host);
         TestHost.Do("click Lobby/RoomListPanel/Rooms/Room#2", "click ConfirmationWindow/OK");
         Assert.Equal(4, MjGameControl.calls.Count);
+        // The request sent, the loading cover is gone.
+        Assert.False(Program.Find("Loading").activeSelf);
         TestHost.NoErrors();
     }
 }
