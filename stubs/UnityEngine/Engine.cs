@@ -72,9 +72,9 @@ namespace UnityEngine
             if (((Behaviour)c).enabled && c.gameObject.activeInHierarchy) Send(c, "OnEnable");
         }
 
-        internal static void Deactivated(GameObject go)
+        internal static void Deactivated(GameObject go, bool hidden = false)
         {
-            if (suspended || !go.active) return;
+            if (suspended || !(go.active || hidden)) return;
             foreach (var c in go.components.ToArray())
             {
                 if (c is MonoBehaviour && c.awoken && ((Behaviour)c).enabled) Send(c, "OnDisable");

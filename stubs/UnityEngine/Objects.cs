@@ -120,7 +120,8 @@ namespace UnityEngine
         {
             if (value == active) return;
             bool was = activeInHierarchy;
-            if (was) { Engine.Deactivated(this); active = false; return; }
+            // As in Unity, the object reads inactive in its OnDisable, so hiding it again there does nothing.
+            if (was) { active = false; Engine.Deactivated(this, true); return; }
             active = value;
             if (activeInHierarchy) Engine.Activated(this);
         }

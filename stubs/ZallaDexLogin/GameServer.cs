@@ -98,6 +98,7 @@ namespace ZallaDexLogin
         public static Texture2D ProfilePic;
         static JSONClass data;
         internal static JSONNode Rooms { get { return data["rooms"]; } }
+        internal static bool UnfinishedRoom { get { return data["unfinishedRoom"].AsBool; } }
         static string lang = "zh-tw";
         /// <summary>Reports that the server received, newest last.</summary>
         public static readonly List<JSONClass> reports = new List<JSONClass>();
@@ -299,10 +300,11 @@ namespace ZalladexConnection
     {
         public static readonly MultiplayerNetwork instance = new MultiplayerNetwork();
 
+        /// <summary>Action 1 when the server's data says the player left a room unfinished, else 0.</summary>
         public void CheckForUnfinishedRoom(Action<JSONClass> callback)
         {
             var r = new JSONClass();
-            r["action"].AsInt = 0;
+            r["action"].AsInt = ZallaDexLogin.GameServer.UnfinishedRoom ? 1 : 0;
             callback(r);
         }
 
