@@ -1,7 +1,7 @@
 // Stand-in for the parts of the maker's mahjong game that the lobby shell reaches (MjGameControl,
 // GameMode, MainHall, MjConfig, CustomizeMatch, DiceRoll, ObjectPool): a plain stand-in, since that
-// game is not this program. It records what it is asked to do; MjGameControl also holds the
-// language atlases that the localized sprites read.
+// game is not this program. It records what it is asked to do, and logs it to standard error;
+// MjGameControl also holds the language atlases that the localized sprites read.
 using System.Collections.Generic;
 using SimpleJSON;
 using UnityEngine;
@@ -22,18 +22,24 @@ public class MjGameControl : MonoBehaviour
 
     void Awake() { instance = this; }
 
+    static void Record(string call)
+    {
+        calls.Add(call);
+        Debug.Log("[mahjong] " + call);
+    }
+
     public static void PrepareMultiplayer(GameMode mode)
     {
         GameMode = mode;
-        calls.Add("PrepareMultiplayer " + mode);
+        Record("PrepareMultiplayer " + mode);
     }
 
-    public void StartGame() { calls.Add("StartGame " + GameMode); }
+    public void StartGame() { Record("StartGame " + GameMode); }
 
     public void JoinGame(JSONClass room)
     {
         joined = room;
-        calls.Add("JoinGame " + room);
+        Record("JoinGame " + room.ToString());
     }
 }
 
