@@ -87,8 +87,10 @@ namespace UnityEngine
         {
             get
             {
+                // A missing or empty file is no prefs yet.
                 if (values == null)
-                    values = File.Exists(path) ? JsonConvert.DeserializeObject<Dictionary<string, object>>(File.ReadAllText(path)) : new Dictionary<string, object>();
+                    values = (File.Exists(path) ? JsonConvert.DeserializeObject<Dictionary<string, object>>(File.ReadAllText(path)) : null)
+                        ?? new Dictionary<string, object>();
                 return values;
             }
         }
