@@ -74,20 +74,19 @@ public static class Show
         text.Append("you: ").Append(game.PlayerTeam).Append(game.PlayerTurn ? ", your turn" : ", computer's turn")
             .Append(", winner: ").Append(game.WinTeam).Append('\n');
         var pieces = game.gameObject.GetComponentsInChildren<ChessObject>(true);
+        var cells = pieces.Select(p => (!p.gameObject.activeSelf ? "·" : !p.Face.gameObject.activeSelf ? "■" : p.Face.sprite.name.Replace("Chess_", ""))
+            + (p.gameObject.activeSelf && p.Selecter.gameObject.activeSelf ? "*" : "")).ToArray();
+        // Each column is as wide as the longest cell, with a space after it.
+        int width = cells.Select(c => c.Length + 1).Concat(new[] { 13 }).Max();
         var center = BoardGameScene.ScreenCenter;
         text.Append("       ");
-        for (int c = 0; c < 8; c++) text.Append(("x=" + (int)(pieces.Length > c ? center.x + pieces[c].transform.position.x * 100 : 0)).PadRight(13));
+        for (int c = 0; c < 8; c++) text.Append(("x=" + (int)(pieces.Length > c ? center.x + pieces[c].transform.position.x * 100 : 0)).PadRight(width));
         text.Append('\n');
         for (int r = 0; r * 8 < pieces.Length; r++)
         {
             text.Append(("y=" + (int)(center.y + pieces[r * 8].transform.position.y * 100)).PadRight(7));
             for (int c = 0; c < 8 && r * 8 + c < pieces.Length; c++)
-            {
-                var p = pieces[r * 8 + c];
-                string cell = !p.gameObject.activeSelf ? "·" : !p.Face.gameObject.activeSelf ? "■" : p.Face.sprite.name.Replace("Chess_", "");
-                if (p.gameObject.activeSelf && p.Selecter.gameObject.activeSelf) cell += "*";
-                text.Append(cell.PadRight(13));
-            }
+                text.Append(cells[r * 8 + c].PadRight(width));
             text.Append('\n');
         }
         return text.ToString();
