@@ -418,28 +418,28 @@ public class ChessAI : MonoBehaviour {
 
         // The target must be occupied by the enemy, turned face up, and allowed by DestroyRule.
         // The range check comes first so that AllChess is never indexed outside 0..31.
-        if (Up > 0 && Up <= 32 && MainGame.AllChess[Up - 1].Team != Chosen.Team && MainGame.AllChess[Up - 1].Face.gameObject.activeSelf && DestroyRule(Chosen, MainGame.AllChess[Up - 1]))    {
+        if (Up > 0 && Up <= 32 && MainGame.AllChess[Up - 1].gameObject.activeSelf && MainGame.AllChess[Up - 1].Team != Chosen.Team && MainGame.AllChess[Up - 1].Face.gameObject.activeSelf && DestroyRule(Chosen, MainGame.AllChess[Up - 1]))    {
 
             GoDirection = "UP";
             Method = "DESTROY";
 
             return true;
         }
-        if (Down > 0 && Down <= 32 && MainGame.AllChess[Down - 1].Team != Chosen.Team && MainGame.AllChess[Down - 1].Face.gameObject.activeSelf && DestroyRule(Chosen, MainGame.AllChess[Down - 1])) {
+        if (Down > 0 && Down <= 32 && MainGame.AllChess[Down - 1].gameObject.activeSelf && MainGame.AllChess[Down - 1].Team != Chosen.Team && MainGame.AllChess[Down - 1].Face.gameObject.activeSelf && DestroyRule(Chosen, MainGame.AllChess[Down - 1])) {
 
             GoDirection = "DOWN";
             Method = "DESTROY";
 
             return true;
         }
-        if (Left > 0 && Left <= 32 && MainGame.AllChess[Left - 1].Team != Chosen.Team && MainGame.AllChess[Left - 1].Face.gameObject.activeSelf && DestroyRule(Chosen, MainGame.AllChess[Left - 1])) {
+        if (Left > 0 && Left <= 32 && MainGame.AllChess[Left - 1].gameObject.activeSelf && MainGame.AllChess[Left - 1].Team != Chosen.Team && MainGame.AllChess[Left - 1].Face.gameObject.activeSelf && DestroyRule(Chosen, MainGame.AllChess[Left - 1])) {
 
             GoDirection = "LEFT";
             Method = "DESTROY";
 
             return true;
         }
-        if (Right > 0 && Right <= 32 && MainGame.AllChess[Right - 1].Team != Chosen.Team && MainGame.AllChess[Right - 1].Face.gameObject.activeSelf && DestroyRule(Chosen, MainGame.AllChess[Right - 1])) {
+        if (Right > 0 && Right <= 32 && MainGame.AllChess[Right - 1].gameObject.activeSelf && MainGame.AllChess[Right - 1].Team != Chosen.Team && MainGame.AllChess[Right - 1].Face.gameObject.activeSelf && DestroyRule(Chosen, MainGame.AllChess[Right - 1])) {
 
             GoDirection = "RIGHT";
             Method = "DESTROY";

@@ -96,4 +96,21 @@ public class BoardGameTests
         Assert.True(pieces[0].Face.gameObject.activeSelf);
         Assert.Equal("NONE", game.WinTeam);
     }
+
+    [Fact]
+    public void TheComputerTakesAPieceNotASquareItsPieceLeft()
+    {
+        TestHost.Start(1);
+        TestHost.Do(Mouse(1), Mouse(1));
+        string mine = game.PlayerTeam, its = mine == "Red" ? "Black" : "Red";
+        for (int id = 1; id <= 32; id++) Put(id, null);
+        // Square 2, above the computer's car, still carries the player's soldier that left it.
+        Put(2, mine + "Soilder"); Put(2, null);
+        Put(10, its + "Car"); Put(11, mine + "Soilder");
+        game.SurviveChess = game.gameObject.GetComponentsInChildren<ChessObject>();
+        TestHost.Any<ChessAI>().StartAI();
+        Assert.False(pieces[1].gameObject.activeSelf);
+        Assert.False(pieces[9].gameObject.activeSelf);
+        Assert.Equal(its, pieces[10].Team);
+    }
 }
