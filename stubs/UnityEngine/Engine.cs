@@ -72,15 +72,15 @@ namespace UnityEngine
             if (((Behaviour)c).enabled && c.gameObject.activeInHierarchy) Send(c, "OnEnable");
         }
 
-        internal static void Deactivated(GameObject go, bool hidden = false)
+        internal static void Deactivated(GameObject go)
         {
-            if (suspended || !(go.active || hidden)) return;
+            if (suspended) return;
             foreach (var c in go.components.ToArray())
             {
                 if (c is MonoBehaviour && c.awoken && ((Behaviour)c).enabled) Send(c, "OnDisable");
                 StopCoroutines(c);
             }
-            foreach (Transform t in go.transform.children.ToArray()) Deactivated(t.gameObject);
+            foreach (Transform t in go.transform.children.ToArray()) if (t.gameObject.active) Deactivated(t.gameObject);
         }
 
         internal static void StopCoroutines(Component c)

@@ -121,7 +121,7 @@ namespace UnityEngine
             if (value == active) return;
             bool was = activeInHierarchy;
             // As in Unity, the object reads inactive in its OnDisable, so hiding it again there does nothing.
-            if (was) { active = false; Engine.Deactivated(this, true); return; }
+            if (was) { active = false; Engine.Deactivated(this); return; }
             active = value;
             if (activeInHierarchy) Engine.Activated(this);
         }
