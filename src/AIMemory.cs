@@ -41,9 +41,7 @@ public class AIMemory
         this.grids = new DarkChessGrid[grids.Length];
         for (int i = 0; i < grids.Length; i++)
         {
-            // gridID is read before the null check below, so a null darkChessGrid throws here and
-            // never reaches the Empty branch.
-            this.grids[i] = new DarkChessGrid(grids[i].darkChessGrid.gridID);
+            this.grids[i] = new DarkChessGrid(grids[i].darkChessGrid == null ? i : grids[i].darkChessGrid.gridID);
             if (grids[i].darkChessGrid == null)
             {
                 this.grids[i].SetChessType(null);
@@ -173,18 +171,18 @@ public class AIMemory
         switch (lastAction.name)
         {
             case "Flip":
-                // This acts on the action's grid object rather than on this board's copy at the
-                // same position.
-                lastAction.targetGrid.SetState(DarkChessGrid.GridState.Back);
+                grids[GridPos.PosToID(lastAction.targetGrid.pos)].SetState(DarkChessGrid.GridState.Back);
                 break;
             case "Move":
                 MoveTo(lastAction.targetGrid.pos, lastAction.selectedGrid.pos);
                 break;
             case "Attack":
-                // Moves the attacker back, then puts back the chess type that was captured. The
-                // captured piece's weight is not added back to scores.
+                // Moves the attacker back, then puts back the face-up piece that was captured and
+                // its weight.
                 MoveTo(lastAction.targetGrid.pos, lastAction.selectedGrid.pos);
-                lastAction.targetGrid.SetChessType(beAttackChess);
+                grids[GridPos.PosToID(lastAction.targetGrid.pos)].SetChessType(beAttackChess);
+                grids[GridPos.PosToID(lastAction.targetGrid.pos)].SetState(DarkChessGrid.GridState.Front);
+                scores[beAttackChess.color] += chessWeights[beAttackChess];
                 break;
         }
     }
@@ -420,8 +418,8 @@ public class AIMemory
                 }
             }
         }
-        // If no piece is face down, total is 0 and the float division gives NaN.
-        return (float)count / total;
+        // If no piece is face down, the probability is 0.
+        return total == 0 ? 0 : (float)count / total;
     }
 
     public float GetProbablity(DarkChessColor color)
@@ -439,7 +437,7 @@ public class AIMemory
                 }
             }
         }
-        return (float)count / total;
+        return total == 0 ? 0 : (float)count / total;
     }
 
     public float GetExpectValue(DarkChessColor color)
@@ -458,8 +456,8 @@ public class AIMemory
             }
         }
         // The summed weight of this color's face-down pieces divided by the number of all
-        // face-down pieces. With none face down, 0/0 gives NaN.
-        return expectvalue / total;
+        // face-down pieces, or 0 with none face down.
+        return total == 0 ? 0 : expectvalue / total;
     }
 
     public int Distance(DarkChessGrid start, DarkChessGrid end)

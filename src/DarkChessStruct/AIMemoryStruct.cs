@@ -48,9 +48,7 @@ namespace DarkChessStruct
             grids = new DarkChessGridStruct[gridBehaviors.Length];
             for (int i = 0; i < gridBehaviors.Length; i++)
             {
-                // gridID is read before the null check below, so a null darkChessGrid throws here
-                // before that branch can run.
-                grids[i] = new DarkChessGridStruct(gridBehaviors[i].darkChessGrid.gridID);
+                grids[i] = new DarkChessGridStruct(gridBehaviors[i].darkChessGrid == null ? i : gridBehaviors[i].darkChessGrid.gridID);
                 if (gridBehaviors[i].darkChessGrid == null)
                 {
                     grids[i].SetChessType(DarkChessTypeStruct.Null);
@@ -68,7 +66,7 @@ namespace DarkChessStruct
             scores.Add(DarkChessColor.Red, 0);
             for (int i = 0; i < gridBehaviors.Length; i++)
             {
-                if (!gridBehaviors[i].isEmpty)
+                if (gridBehaviors[i].darkChessGrid != null && !gridBehaviors[i].isEmpty)
                 {
                     // The live type is a class, so it is cast to the struct key before the weight
                     // lookup.
