@@ -395,6 +395,11 @@ public class AIPlayer : DarkChessPlayer
         float magnet = 0;
         for (int i = 0; i < memory.grids.Length; ++i)
         {
+            // A face-up cell with no piece neither pulls nor pushes.
+            if (memory.grids[i].chessType == null)
+            {
+                continue;
+            }
             if (memory.grids[i].isFront && action.selectedGrid.chessType.canAttack(memory.grids[i].chessType))
             {
                 hasCalculate.Add(memory.grids[i]);
@@ -512,7 +517,7 @@ public class AIPlayer : DarkChessPlayer
             {
                 has = has || memory.WillBeAttack(t);
             }
-            if (memory.WillBeAttack(gd, ChessTypeFactory.CreateChessType("RedCannon")) && has)
+            if (memory.WillBeAttack(gd, ChessTypeFactory.CreateChessType(color + "Cannon")) && has)
             {
                 hasDistanceOne.Remove(gd);
             }
@@ -529,8 +534,8 @@ public class AIPlayer : DarkChessPlayer
             }
         }
 
-        // hasDistanceOne keeps its earlier contents, so squares in both sets collect 0.001 +
-        // 0.002.
+        // The 0.002 goes only to squares next to an enemy cannon.
+        hasDistanceOne.Clear();
         if ((jumpRouteMove = memory.FindChess(typeof(BlackCannon), DarkChessGrid.GridState.Front)).Count > 0 &&
             color != DarkChessColor.Black)
         {

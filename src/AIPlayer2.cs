@@ -32,6 +32,8 @@ public class AIPlayer2 : DarkChessPlayer
 
     private Coroutine aiCoroutine;
 
+    private Coroutine searchCoroutine;
+
     [SerializeField]
     private int thinkingCycleSpeed = 5;
 
@@ -181,6 +183,10 @@ public class AIPlayer2 : DarkChessPlayer
         {
             StopCoroutine(aiCoroutine);
         }
+        if (searchCoroutine != null)
+        {
+            StopCoroutine(searchCoroutine);
+        }
 
         // A neutral AI has no side yet, so it opens with a random flip. Otherwise it thinks only
         // on its own colour's turn.
@@ -201,7 +207,7 @@ public class AIPlayer2 : DarkChessPlayer
         yield return null;
 
         // Each difficulty level is a pair of plies, one for the AI and one for the opponent.
-        yield return StartCoroutine(TestMoveSync(pColor, depth * 2, new AIMemory(manager.Grids, chessWeights)));
+        yield return searchCoroutine = StartCoroutine(TestMoveSync(pColor, depth * 2, new AIMemory(manager.Grids, chessWeights)));
 
         // This waits until the search has stored a result. The half-second pause then keeps the
         // reply from looking instant.
@@ -279,7 +285,7 @@ public class AIPlayer2 : DarkChessPlayer
         // Once more than 15 pieces are face up, the search is capped at 4 plies whatever the
         // difficulty, because the branching grows with the number of movable pieces.
         if(currentMemory.GetFrontChess().Count > 15){
-            depthMax = 4;
+            depthMax = Mathf.Min(depthMax, 4);
         }
 
         Stack<Queue<DarkChessAction>> stackAction = new Stack<Queue<DarkChessAction>>();
@@ -422,14 +428,13 @@ public class AIPlayer2 : DarkChessPlayer
                 // is put back afterwards.
                 if (stackBrenchScores.Count > 1 && theColor != color)
                 {
-                    // Building a Stack from another Stack enumerates it top first, so the copy
-                    // holds the elements in reverse order. The pops on these copies therefore read
-                    // from the bottom of the originals.
-                    Stack<Dictionary<DarkChessAction, float>> stackBrenchScoresTmp = new Stack<Dictionary<DarkChessAction, float>>(stackBrenchScores);
+                    // Building a Stack from another Stack enumerates it top first, so each copy is
+                    // built from the reversed original to keep the same top.
+                    Stack<Dictionary<DarkChessAction, float>> stackBrenchScoresTmp = new Stack<Dictionary<DarkChessAction, float>>(stackBrenchScores.Reverse());
                     stackBrenchScoresTmp.Pop();
                     Dictionary<DarkChessAction, float> parentBrenchScores = stackBrenchScoresTmp.Pop();
 
-                    Stack<DarkChessAction> stackBrenchTmp = new Stack<DarkChessAction>(stackBrenchs);
+                    Stack<DarkChessAction> stackBrenchTmp = new Stack<DarkChessAction>(stackBrenchs.Reverse());
                     stackBrenchTmp.Pop();
 
                     DarkChessAction parent = stackBrenchTmp.Pop();
@@ -505,9 +510,8 @@ public class AIPlayer2 : DarkChessPlayer
         List<KeyValuePair<DarkChessAction, float>> list = currentBrenchScores.ToList();
         list.Sort(delegate (KeyValuePair<DarkChessAction, float> x, KeyValuePair<DarkChessAction, float> y)
         {
-            // This sorts in descending order on hundredths. Differences under 0.01 can round to 0
-            // and count as ties, for example 3.001 against 3.004 gives ceil(-0.3) = 0.
-            return Mathf.CeilToInt((y.Value * 100) - (x.Value * 100)); ////Avoid the float rounding problem
+            // This sorts in descending order of score.
+            return y.Value.CompareTo(x.Value);
         });
         // This throws if the root had no actions.
         DarkChessAction bestAction = list.First().Key;
@@ -718,7 +722,14 @@ public class AIPlayer2 : DarkChessPlayer
         if(aiCoroutine!=null){
             StopCoroutine(aiCoroutine);
         }
-        if(myBestAction == null){
+        if(searchCoroutine!=null){
+            StopCoroutine(searchCoroutine);
+        }
+        if(myBestAction != null){
+            // A search that has already found its action plays it.
+            ExecuteBestAction(myBestAction);
+        }
+        else{
             Queue<DarkChessAction> queues = GetAllActions(pColor, new AIMemory(manager.Grids, chessWeights), true, true, true);
             // The first action in board scan order is taken, with no scoring. First throws if
             // there are no legal actions.
@@ -747,6 +758,9 @@ public class AIPlayer2 : DarkChessPlayer
     {
         if(aiCoroutine!=null){
             StopCoroutine(aiCoroutine);
+        }
+        if(searchCoroutine!=null){
+            StopCoroutine(searchCoroutine);
         }
     }
     #endregion

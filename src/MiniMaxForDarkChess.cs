@@ -210,9 +210,8 @@ public class MiniMaxForDarkChess
 
         
         List<KeyValuePair<DarkChessStruct.DarkChessActionStruct, float>> cBS = currentBrenchScores.ToList();
-        // Sorts from highest to lowest; the values are scaled by 100 so gaps below 1 still order
-        // correctly.
-        cBS.Sort( (x,y) => Mathf.CeilToInt( y.Value*100-x.Value*100));
+        // Sorts from highest to lowest.
+        cBS.Sort( (x,y) => y.Value.CompareTo(x.Value));
         bestAction = cBS.First().Key;
         Debug.Log(bestAction);
         finished = true;

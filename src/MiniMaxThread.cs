@@ -248,9 +248,8 @@ public class MiniMaxThread : BaseThread {
                 currentBrenchScores[key] += chessWeights[key.targetGrid.chessType];
         }
         var list = currentBrenchScores.ToList();
-        // Sorts descending. Scores are scaled by 100 and rounded up, so values closer than 0.01
-        // can compare as equal.
-        list.Sort((x, y) => Mathf.CeilToInt((y.Value * 100) - (x.Value * 100)));
+        // Sorts descending.
+        list.Sort((x, y) => y.Value.CompareTo(x.Value));
 
         // Throws if the root produced no scored action.
         bestAction = list.First().Key;
