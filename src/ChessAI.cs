@@ -22,9 +22,6 @@ public class ChessAI : MonoBehaviour {
     /// </summary>
     public void StartAI() {
 
-        // This blocks the calling thread for two seconds before the turn is played.
-        Thread.Sleep(2000);
-
         // If no capture or move exists, the computer turns up a hidden piece instead.
         if (!AnyUsableChess(MainGame.SurviveChess)) {
 
@@ -43,15 +40,15 @@ public class ChessAI : MonoBehaviour {
 
                     MainGame.SurviveChess[Index].Face.gameObject.SetActive(true);
                     PutSoldier = false;
-                } if (Try >= 100)   {
+                } else if (Try >= 100 && System.Array.TrueForAll(MainGame.SurviveChess, c => c.Face.gameObject.activeSelf))   {
 
-                    PutSoldier = false;
+                    break;
                 }
             }
 
-            // After 100 tries the computer concedes, and the player's team, upper-cased, is
-            // recorded as the winner.
-            if (Try >= 100)  {
+            // With no piece left to turn up the computer concedes, and the player's team,
+            // upper-cased, is recorded as the winner.
+            if (PutSoldier)  {
 
                 MainGame.WinTeam = MainGame.PlayerTeam.ToUpper();
             }

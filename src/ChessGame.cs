@@ -674,7 +674,8 @@ public class ChessGame : MonoBehaviour
                 if (Waiting == false)
                 {
                     Waiting = true;
-                    gameObject.GetComponent<ChessAI>().StartAI();
+                    // The computer answers after a two-second pause, while the frames go on.
+                    gameObject.GetComponent<ChessAI>().Invoke("StartAI", 2f);
                 }
                 else
                 {

@@ -38,6 +38,9 @@ public class BoardGameTests
         Assert.True(pieces[0].Face.gameObject.activeSelf);
         Assert.Equal(pieces[0].Team, game.PlayerTeam);
         Assert.True(Program.Find("BoardGame/Windows/TimeCount/ComputerTurn").activeSelf);
+        // The frames go on through the computer's pause.
+        TestHost.Do("wait 0.5");
+        Assert.False(game.PlayerTurn);
         TestHost.WaitUntil(() => game.PlayerTurn, 5);
         Assert.True(pieces.Count(p => p.Face.gameObject.activeSelf) == 2 || pieces.Any(p => !p.gameObject.activeSelf));
         // A press on the bare board: its mouse events show the mark while the button is down.
@@ -95,6 +98,16 @@ public class BoardGameTests
         TestHost.Any<ChessAI>().StartAI();
         Assert.True(pieces[0].Face.gameObject.activeSelf);
         Assert.Equal("NONE", game.WinTeam);
+        // Among 31 pieces face up, the one hidden piece is found however the picks fall.
+        for (int id = 2; id <= 32; id++) Put(id, mine + "Car");
+        game.SurviveChess = game.gameObject.GetComponentsInChildren<ChessObject>();
+        for (int k = 0; k < 200; k++)
+        {
+            pieces[0].Face.gameObject.SetActive(false);
+            TestHost.Any<ChessAI>().StartAI();
+            Assert.True(pieces[0].Face.gameObject.activeSelf);
+            Assert.Equal("NONE", game.WinTeam);
+        }
     }
 
     [Fact]
