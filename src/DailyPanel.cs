@@ -21,7 +21,11 @@ public class DailyPanel : MBehaviour {
             System.Array.Resize(ref buttons, buttonCount);
 
         // Row 0 is the template itself; clones sit rowHeight apart below it, e.g. row 3 at -270
-        // with the default height. Rows are only created, never removed.
+        // with the default height. Rows are only created, never removed: those beyond today's
+        // missions are hidden, and with no mission the template too.
+        button.gameObject.SetActive(buttonCount > 0);
+        if (buttonCount == 0)
+            return;
         buttons[0] = button;
         buttons[0].Setup(0);
 
@@ -35,7 +39,9 @@ public class DailyPanel : MBehaviour {
                 buttons[i].transform.localScale = button.transform.localScale;
                 buttons[i].transform.localPosition = button.transform.localPosition + Vector3.up * rowHeight * (-i);
             }
-            buttons[i].Setup(start + i);
+            buttons[i].gameObject.SetActive(i < buttonCount);
+            if (i < buttonCount)
+                buttons[i].Setup(start + i);
         }
     }
     void OnDisable()

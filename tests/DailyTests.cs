@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 using ZallaDexLogin;
@@ -41,6 +42,11 @@ public class DailyTests
         TestHost.Do("click Lobby/DailyPanel/Close", "click Lobby/HUD/Menu/DailyMissions");
         Assert.Equal("已領取", TestHost.Find<UILabel>("Lobby/DailyPanel/Rows/Mission#0/Collect/Label").text);
         Assert.Equal(1700, GameServer.playerStats["coin"].AsInt);
+
+        // A day with one mission fewer shows one row fewer.
+        GameServer.Daily = GameServer.Daily.Where(d => d.TrophyName != "D0002").ToArray();
+        TestHost.Do("click Lobby/DailyPanel/Close", "click Lobby/HUD/Menu/DailyMissions");
+        Assert.False(Program.Find("Lobby/DailyPanel/Rows/Mission#1").activeSelf);
         TestHost.NoErrors();
     }
 }
