@@ -418,7 +418,7 @@ public class BigCannonDoctrine : MyMission {
     每日任務
 **/
 public class FlipKing : MyMission {
-    public FlipKing() : base("M00201", "flipking") { }
+    public FlipKing() : base("D00201", "flipking") { }
 
     public override int CheckFinish(DarkChessAction action, DarkChessJudgement judgement, ClientPlayer player) {
         int finish = 0;

@@ -246,10 +246,7 @@ public class CarNoDead : MyMission
 
 public class HorseNoDead : MyMission
 {
-    /// <summary>
-    /// This uses the same id as CarNoDead, and the ids after it are shifted down by one.
-    /// </summary>
-    public HorseNoDead() : base("M00604", "horsenodead") { }
+    public HorseNoDead() : base("M00605", "horsenodead") { }
 
     public override int ResultFinish(int[] remain)
     {
@@ -259,7 +256,7 @@ public class HorseNoDead : MyMission
 
 public class SoilderNoDead : MyMission
 {
-    public SoilderNoDead() : base("M00605", "soildernodead") { }
+    public SoilderNoDead() : base("M00606", "soildernodead") { }
 
     public override int ResultFinish(int[] remain)
     {
@@ -269,7 +266,7 @@ public class SoilderNoDead : MyMission
 
 public class CannonNoDead : MyMission
 {
-    public CannonNoDead() : base("M00606", "cannonnodead") { }
+    public CannonNoDead() : base("M00607", "cannonnodead") { }
 
     public override int ResultFinish(int[] remain)
     {

@@ -11,7 +11,13 @@ public class EndTests
     [Fact]
     public void ASurrenderShowsTheResultSavesTheRecordAndReports()
     {
-        DarkChessColor mine = Game.StartWithColour();
+        // The client's first flip turns up its king.
+        Game.StartSingle();
+        var client = TestHost.Find<ClientPlayer>("Game/Players/Player1");
+        int first = Game.manager.GetBackChess().First().darkChessGrid.gridID;
+        Game.manager.Grids[first].SetType(ChessTypeFactory.CreateChessType(client.GetColor() == DarkChessColor.Black ? "BlackKing" : "RedKing"));
+        TestHost.Do("click " + Game.Cell(first), "click " + Game.Cell(first));
+        DarkChessColor mine = Game.ClientsTurn();
         Game.Lay(9, mine + "King", true, 12, Other(mine) + "Car", true);
         int coins = (int)MjSave.instance.coin, serverCoins = GameServer.playerStats["coin"].AsInt;
         TestHost.Do("click Game/HUD/Controls/Surrender");
@@ -24,6 +30,8 @@ public class EndTests
         // The report carries the mission met (the king still stands) and the loss's coins.
         var report = GameServer.reports.Single();
         Assert.True(report["kingnodead"]["dataValueAchieve"].AsInt == 1);
+        // The king flipped first counts for the daily mission.
+        Assert.Equal(1, report["flipking"]["dataValueDaily"].AsInt);
         Assert.Equal(-20, report["coin"].AsInt);
         // The entry cost of a short game and the loss: locally, and on the server.
         Assert.Equal(coins - 40, (int)MjSave.instance.coin);
