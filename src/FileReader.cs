@@ -3,7 +3,7 @@ using System.IO;
 using System.Collections.Generic;
 
 /// <summary>
-/// Reads a whole text file into lines. The reader is never closed here.
+/// Reads a whole text file into lines; ReadAll closes the reader when it is done.
 /// </summary>
 public class FileReader
 {
@@ -18,6 +18,7 @@ public class FileReader
 				list = new List<string> ();
 				while (!reader.EndOfStream)
 						list.Add (reader.ReadLine ());
+				reader.Close ();
 				return list;
 		}
 		public string GetLine(int i){

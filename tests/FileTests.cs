@@ -34,6 +34,8 @@ public class FileTests
         builder.Finish();
         var reader = new FileReader(dir + "/moves.log");
         Assert.Equal(new List<string> { "[1,2]", "\"flip\"" }, reader.ReadAll());
+        // Read, the file is free again.
+        new FileStream(dir + "/moves.log", FileMode.Open, FileAccess.ReadWrite, FileShare.None).Close();
         Assert.Equal("\"flip\"", reader.GetLine(1));
     }
 
