@@ -38,11 +38,11 @@ public class ItemBlock : MonoBehaviour {
 	public void SetName(string itemName){
 		NguiUtil.SetText (itemCode, itemName);
 	}
-	public void AddClickEvent(System.Action<GameObject> action){
+	public void AddClickEvent(UnityEngine.Events.UnityAction<GameObject> action){
 		// Removing the listener first keeps pooled blocks from stacking duplicate handlers when
-		// they are reused across refreshes. It relies on the same delegate being passed each time.
-		button.ClickEvent.RemoveListener(action.Invoke);
-		button.ClickEvent.AddListener (action.Invoke);
+		// they are reused across refreshes: a listener of the same method and target is removed.
+		button.ClickEvent.RemoveListener(action);
+		button.ClickEvent.AddListener (action);
 	}
 	public void SetAtlas(UIAtlas atlas){
 		itemSprite.atlas = atlas;

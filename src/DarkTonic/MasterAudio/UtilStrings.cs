@@ -18,7 +18,7 @@ namespace DarkTonic.MasterAudio
 
         /// <summary>
         /// This method will sanitize the string passed into it, by replacing xml reserved characters
-        /// such as '\'', '"' and '&amp;' with their entities.
+        /// such as '\'', '"', '&amp;', '&lt;' and '&gt;' with their entities.
         /// </summary>
         /// <param name="source">The string you want to sanatize</param>
         /// <returns>A propert XML string</returns>
@@ -29,6 +29,8 @@ namespace DarkTonic.MasterAudio
             source = source.Replace("&", "&amp;");
             source = source.Replace("'", "&apos;");
             source = source.Replace("\"", "&quot;");
+            source = source.Replace("<", "&lt;");
+            source = source.Replace(">", "&gt;");
 
             return source;
         }
