@@ -402,9 +402,12 @@ public class DarkChessJudgement : MonoBehaviour {
             ChangeTurnEvent.Invoke(colorTurn, "Human");
         }
         // Recurses when the new side cannot move; the inner call hands the turn on, checks the
-        // end and starts the next player itself. If neither side can move, this recurses with no
-        // stopping point.
+        // end and starts the next player itself. If neither side can move, the game is drawn.
         if (!CanMove(colorTurn)) {
+            if (!CanMove(colorTurn == DarkChessColor.Black ? DarkChessColor.Red : DarkChessColor.Black)) {
+                Draw();
+                return;
+            }
             ForceChangeTurn2();
             return;
         }

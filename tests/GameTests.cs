@@ -58,6 +58,14 @@ public class GameTests
         Assert.True(manager.Grids[17].isFront);
         Assert.Equal(mine, judgement.ColorTurn);
         Assert.Equal(turn + 2, judgement.TurnNum);
+
+        // The last piece turned up fills a board on which neither side can move: a draw.
+        var board = new System.Collections.Generic.List<object>();
+        for (int id = 0; id < 32; id++)
+            board.AddRange(new object[] { id, (id % 8 + id / 8) % 2 == 0 ? mine + "Soilder" : other + "Cannon", id != 0 });
+        Game.Lay(board.ToArray());
+        TestHost.Do("click " + Game.Cell(0), "click " + Game.Cell(0));
+        Assert.True(Program.Find("Game/HUD/WinnerText/Draw").activeInHierarchy);
         TestHost.NoErrors();
     }
 
