@@ -46,9 +46,10 @@ public class GameResultPanel : MonoBehaviour
         {
             ClientPlayer _client = judgement.client;
             
-            // Without a client, the function returns before Loading.Hide is reached.
+            // Without a client there is no result to show.
             if (_client == null)
             {
+                Loading.Hide();
                 return;
             }
             int[] _remain = null;
@@ -83,21 +84,20 @@ public class GameResultPanel : MonoBehaviour
 				{
                     if (SceneTemp.difficulty == 1)
                     {
-                        // The displayed amount differs from the coins added; for difficulty 1 the
-                        // label shows +30 while 10 is passed to AddCoin and earned.
-                        builder.Append("+30");
+                        // The label shows the coins added and earned.
+                        builder.Append("+10");
                         MissionList.instance.AddCoin(10);
                         MjSave.earnCurrency(InGameCurrency.coin, 10);
                     }
                     else if (SceneTemp.difficulty == 3)
                     {
-                        builder.Append("+80");
+                        builder.Append("+30");
                         MissionList.instance.AddCoin(30);
                         MjSave.earnCurrency(InGameCurrency.coin, 30);
                     }
                     else if (SceneTemp.difficulty == 5)
                     {
-                        builder.Append("+150");
+                        builder.Append("+50");
                         MissionList.instance.AddCoin(50);
                         MjSave.earnCurrency(InGameCurrency.coin, 50);
                     }
@@ -121,6 +121,12 @@ public class GameResultPanel : MonoBehaviour
 
                 MissionList.instance.AddCoin(bonusValue);
                 MjSave.earnCurrency(InGameCurrency.coin, bonusValue);
+            }
+            else if (winType == "draw")
+            {
+                // A draw neither earns nor costs coins.
+                NguiUtil.SetText(resultTitle, "和局");
+                rewardCoin.text = "+0";
             }
             else
             {

@@ -70,6 +70,9 @@ public class EndTests
         Assert.Equal("和局步數：0", TestHost.Find<UILabel>("Game/HUD/DrawStep").text);
         Assert.True(Shown("Game/HUD/WinnerText/Draw"));
         Assert.Contains("\"6\":\"draw\"", PlayerPrefs.GetString("battleRecord0"));
+        // A draw is no defeat: its title, and no coins lost.
+        Assert.Equal("和局", TestHost.Find<UILabel>("Game/HUD/ResultPanel/Title").text);
+        Assert.Equal(0, GameServer.reports.Single()["coin"].AsInt);
     }
 
     [Fact]
