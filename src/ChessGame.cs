@@ -277,7 +277,7 @@ public class ChessGame : MonoBehaviour
 
     /// <summary>
     /// Turns on the marker for the captured piece in the dead pile: LeftRect for Red, RightRect for
-    /// Black. The first matching "_S" sprite found wins.
+    /// Black. The first matching "_S" icon not yet marked gets it.
     /// </summary>
     void UpdateInBoard(ChessObject Passive) 
     {
@@ -292,11 +292,11 @@ public class ChessGame : MonoBehaviour
                     CheckGrayChess = DeadPile.GetComponentsInChildren<UISprite>();
                     foreach (UISprite gray in CheckGrayChess)
                     {
-                        if (gray.spriteName == "Chess_RedKing_S")
+                        if (gray.spriteName == "Chess_RedKing_S" && !gray.transform.GetChild(0).gameObject.activeSelf)
                         {
                             // The inactive child sprite under the matching pile icon is what gets
                             // shown.
-                            gray.GetComponentInChildren<UISprite>(true).SetActive(true);
+                            gray.transform.GetChild(0).SetActive(true);
                             break;
                         }
                     }
@@ -305,9 +305,9 @@ public class ChessGame : MonoBehaviour
                     CheckGrayChess = DeadPile.GetComponentsInChildren<UISprite>();
                     foreach (UISprite gray in CheckGrayChess)
                     {
-                        if (gray.spriteName == "Chess_RedSi_S")
+                        if (gray.spriteName == "Chess_RedSi_S" && !gray.transform.GetChild(0).gameObject.activeSelf)
                         {
-                            gray.GetComponentInChildren<UISprite>(true).SetActive(true);
+                            gray.transform.GetChild(0).SetActive(true);
                             break;
                         }
                     }
@@ -316,9 +316,9 @@ public class ChessGame : MonoBehaviour
                     CheckGrayChess = DeadPile.GetComponentsInChildren<UISprite>();
                     foreach (UISprite gray in CheckGrayChess)
                     {
-                        if (gray.spriteName == "Chess_RedShun_S")
+                        if (gray.spriteName == "Chess_RedShun_S" && !gray.transform.GetChild(0).gameObject.activeSelf)
                         {
-                            gray.GetComponentInChildren<UISprite>(true).SetActive(true);
+                            gray.transform.GetChild(0).SetActive(true);
                             break;
                         }
                     }
@@ -327,9 +327,9 @@ public class ChessGame : MonoBehaviour
                     CheckGrayChess = DeadPile.GetComponentsInChildren<UISprite>();
                     foreach (UISprite gray in CheckGrayChess)
                     {
-                        if (gray.spriteName == "Chess_RedHorse_S")
+                        if (gray.spriteName == "Chess_RedHorse_S" && !gray.transform.GetChild(0).gameObject.activeSelf)
                         {
-                            gray.GetComponentInChildren<UISprite>(true).SetActive(true);
+                            gray.transform.GetChild(0).SetActive(true);
                             break;
                         }
                     }
@@ -338,9 +338,9 @@ public class ChessGame : MonoBehaviour
                     CheckGrayChess = DeadPile.GetComponentsInChildren<UISprite>();
                     foreach (UISprite gray in CheckGrayChess)
                     {
-                        if (gray.spriteName == "Chess_RedCar_S")
+                        if (gray.spriteName == "Chess_RedCar_S" && !gray.transform.GetChild(0).gameObject.activeSelf)
                         {
-                            gray.GetComponentInChildren<UISprite>(true).SetActive(true);
+                            gray.transform.GetChild(0).SetActive(true);
                             break;
                         }
                     }
@@ -349,9 +349,9 @@ public class ChessGame : MonoBehaviour
                     CheckGrayChess = DeadPile.GetComponentsInChildren<UISprite>();
                     foreach (UISprite gray in CheckGrayChess)
                     {
-                        if (gray.spriteName == "Chess_RedCannon_S")
+                        if (gray.spriteName == "Chess_RedCannon_S" && !gray.transform.GetChild(0).gameObject.activeSelf)
                         {
-                            gray.GetComponentInChildren<UISprite>(true).SetActive(true);
+                            gray.transform.GetChild(0).SetActive(true);
                             break;
                         }
                     }
@@ -360,9 +360,9 @@ public class ChessGame : MonoBehaviour
                     CheckGrayChess = DeadPile.GetComponentsInChildren<UISprite>();
                     foreach (UISprite gray in CheckGrayChess)
                     {
-                        if (gray.spriteName == "Chess_RedSoilder_S")
+                        if (gray.spriteName == "Chess_RedSoilder_S" && !gray.transform.GetChild(0).gameObject.activeSelf)
                         {
-                            gray.GetComponentInChildren<UISprite>(true).SetActive(true);
+                            gray.transform.GetChild(0).SetActive(true);
                             break;
                         }
                     }
@@ -378,9 +378,9 @@ public class ChessGame : MonoBehaviour
                     CheckGrayChess = DeadPile.GetComponentsInChildren<UISprite>();
                     foreach (UISprite gray in CheckGrayChess)
                     {
-                        if (gray.spriteName == "Chess_BlackKing_S")
+                        if (gray.spriteName == "Chess_BlackKing_S" && !gray.transform.GetChild(0).gameObject.activeSelf)
                         {
-                            gray.GetComponentInChildren<UISprite>(true).SetActive(true);
+                            gray.transform.GetChild(0).SetActive(true);
                             break;
                         }
                     }
@@ -389,9 +389,9 @@ public class ChessGame : MonoBehaviour
                     CheckGrayChess = DeadPile.GetComponentsInChildren<UISprite>();
                     foreach (UISprite gray in CheckGrayChess)
                     {
-                        if (gray.spriteName == "Chess_BlackSi_S")
+                        if (gray.spriteName == "Chess_BlackSi_S" && !gray.transform.GetChild(0).gameObject.activeSelf)
                         {
-                            gray.GetComponentInChildren<UISprite>(true).SetActive(true);
+                            gray.transform.GetChild(0).SetActive(true);
                             break;
                         }
                     }
@@ -400,9 +400,9 @@ public class ChessGame : MonoBehaviour
                     CheckGrayChess = DeadPile.GetComponentsInChildren<UISprite>();
                     foreach (UISprite gray in CheckGrayChess)
                     {
-                        if (gray.spriteName == "Chess_BlackSuhn_S")
+                        if (gray.spriteName == "Chess_BlackSuhn_S" && !gray.transform.GetChild(0).gameObject.activeSelf)
                         {
-                            gray.GetComponentInChildren<UISprite>(true).SetActive(true);
+                            gray.transform.GetChild(0).SetActive(true);
                             break;
                         }
                     }
@@ -411,9 +411,9 @@ public class ChessGame : MonoBehaviour
                     CheckGrayChess = DeadPile.GetComponentsInChildren<UISprite>();
                     foreach (UISprite gray in CheckGrayChess)
                     {
-                        if (gray.spriteName == "Chess_BlackHorse_S")
+                        if (gray.spriteName == "Chess_BlackHorse_S" && !gray.transform.GetChild(0).gameObject.activeSelf)
                         {
-                            gray.GetComponentInChildren<UISprite>(true).SetActive(true);
+                            gray.transform.GetChild(0).SetActive(true);
                             break;
                         }
                     }
@@ -422,9 +422,9 @@ public class ChessGame : MonoBehaviour
                     CheckGrayChess = DeadPile.GetComponentsInChildren<UISprite>();
                     foreach (UISprite gray in CheckGrayChess)
                     {
-                        if (gray.spriteName == "Chess_BlackCar_S")
+                        if (gray.spriteName == "Chess_BlackCar_S" && !gray.transform.GetChild(0).gameObject.activeSelf)
                         {
-                            gray.GetComponentInChildren<UISprite>(true).SetActive(true);
+                            gray.transform.GetChild(0).SetActive(true);
                             break;
                         }
                     }
@@ -433,9 +433,9 @@ public class ChessGame : MonoBehaviour
                     CheckGrayChess = DeadPile.GetComponentsInChildren<UISprite>();
                     foreach (UISprite gray in CheckGrayChess)
                     {
-                        if (gray.spriteName == "Chess_BlackCannon_S")
+                        if (gray.spriteName == "Chess_BlackCannon_S" && !gray.transform.GetChild(0).gameObject.activeSelf)
                         {
-                            gray.GetComponentInChildren<UISprite>(true).SetActive(true);
+                            gray.transform.GetChild(0).SetActive(true);
                             break;
                         }
                     }
@@ -444,9 +444,9 @@ public class ChessGame : MonoBehaviour
                     CheckGrayChess = DeadPile.GetComponentsInChildren<UISprite>();
                     foreach (UISprite gray in CheckGrayChess)
                     {
-                        if (gray.spriteName == "Chess_BlackSoilder_S")
+                        if (gray.spriteName == "Chess_BlackSoilder_S" && !gray.transform.GetChild(0).gameObject.activeSelf)
                         {
-                            gray.GetComponentInChildren<UISprite>(true).SetActive(true);
+                            gray.transform.GetChild(0).SetActive(true);
                             break;
                         }
                     }
@@ -571,6 +571,7 @@ public class ChessGame : MonoBehaviour
                                             ChessObject Active = AllChess[selectedId - 1];
                                             if (AbleToDestroy(Active, Passive) == true)//Chess can be destroy
                                             {
+                                                UpdateInBoard(Passive);
                                                 Passive.Face.sprite = Active.Face.sprite;
                                                 Passive.Team = Active.Team;
                                                 Active.gameObject.SetActive(false);

@@ -48,6 +48,17 @@ public class BoardGameTests
         Assert.True(Program.Find("BoardGame/ClickMark").activeSelf);
         TestHost.Do("wait 0.05");
         Assert.False(Program.Find("BoardGame/ClickMark").activeSelf);
+
+        // Each piece the player takes is marked in its side's dead pile, the next icon each time.
+        string mine = game.PlayerTeam, its = mine == "Red" ? "Black" : "Red";
+        for (int id = 1; id <= 32; id++) Put(id, null);
+        Put(10, mine + "Car"); Put(11, its + "Soilder"); Put(19, its + "Soilder");
+        TestHost.Do(Mouse(10), Mouse(11));
+        game.PlayerTurn = true;
+        TestHost.Do(Mouse(11), Mouse(19));
+        string pile = "BoardGame/" + (its == "Red" ? "LeftRect" : "RightRect");
+        Assert.True(Program.Find(pile + "/Soilder0/Dead").activeSelf);
+        Assert.True(Program.Find(pile + "/Soilder1/Dead").activeSelf);
         TestHost.NoErrors();
     }
 
