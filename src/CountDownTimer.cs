@@ -35,6 +35,9 @@ public class CountDownTimer : MonoBehaviour {
 		this.Sec = sec;
 	}
 	public virtual void StartCountDown(){
+		// A countdown still running is stopped first, so only one counts the time.
+		if(countDownCoroutine != null)
+			StopCoroutine (countDownCoroutine);
 		StartEvent.Invoke (Sec);
 		countDownCoroutine = StartCoroutine(CountingDown (Sec));
 	}

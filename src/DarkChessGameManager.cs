@@ -161,6 +161,11 @@ public class DarkChessGameManager : ChessGameManager
                     anims[i] = anim;
                     anim.PlayAnimation();
                 }
+                else {
+                    // A piece without an animation is placed in its slot at once.
+                    grids[i].chessUI.transform.localPosition = grids[i].transform.localPosition;
+                    grids[i].chessUI.gameObject.SetActive(true);
+                }
             }
             else {
                 grids[i].chessUI.gameObject.SetActive(true);
