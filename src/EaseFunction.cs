@@ -28,10 +28,10 @@ public class EaseFunction {
 		return -value * time * (time - 2) + start;
 	}
 	public static float QuadraticInOut(float t){
-		// The two halves are not rescaled, so the curve jumps at t = 0.5, going from 0.25 to 0.75.
+		// Each half is rescaled to half the time and half the range, so the curve passes 0.5 at t = 0.5.
 		if (t < 0.5f)
-			return QuadraticIn (t);
-		return QuadraticOut (t);
+			return QuadraticIn (t * 2) / 2;
+		return QuadraticOut (t * 2 - 1) / 2 + 0.5f;
 	}
 	public static float QuadraticInOut(float time, float duration, float start, float value){
 		// Time is measured in half-durations, so at the midpoint time is 1 and the result is start
@@ -51,9 +51,9 @@ public class EaseFunction {
 	}
 	public static float CubicInOut(float t){
 		if (t < 0.5)
-			return CubicIn (t);
+			return CubicIn (t * 2) / 2;
 		else
-			return CubicOut (t);
+			return CubicOut (t * 2 - 1) / 2 + 0.5f;
 	}
 	public static float QuarticIn(float t){
 		return t * t * t * t;

@@ -56,8 +56,10 @@ public class OptionTests
         Assert.Equal(0.25f, EaseFunction.QuadraticIn(0.5f));
         Assert.Equal(0.75f, EaseFunction.QuadraticOut(0.5f));
         Assert.Equal(1f, EaseFunction.QuadraticOut(1f));
-        Assert.Equal(0.25f, EaseFunction.QuadraticInOut(0.4999f), 2);
-        Assert.Equal(0.75f, EaseFunction.QuadraticInOut(0.5f));
+        Assert.Equal(0.5f, EaseFunction.QuadraticInOut(0.4999f), 2);
+        Assert.Equal(0.5f, EaseFunction.QuadraticInOut(0.5f));
+        Assert.Equal(0.5f, EaseFunction.CubicInOut(0.4999f), 2);
+        Assert.Equal(0.5f, EaseFunction.CubicInOut(0.5f));
         // Over a duration: start at 0, start + value at the end, and the middle of each curve.
         Assert.Equal(10f, EaseFunction.Linear(0f, 2f, 10f, 20f));
         Assert.Equal(20f, EaseFunction.Linear(1f, 2f, 10f, 20f));
