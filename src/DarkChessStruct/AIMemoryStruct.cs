@@ -66,7 +66,7 @@ namespace DarkChessStruct
             scores.Add(DarkChessColor.Red, 0);
             for (int i = 0; i < gridBehaviors.Length; i++)
             {
-                if (gridBehaviors[i].darkChessGrid != null && !gridBehaviors[i].isEmpty)
+                if (!grids[i].isEmpty)
                 {
                     // The live type is a class, so it is cast to the struct key before the weight
                     // lookup.
