@@ -258,11 +258,11 @@ public class AIMemory
         {
             // Own weight divided by the opponent's weight plus one. The plus one avoids dividing
             // by zero, e.g. 30 against 0 scores 30.
-            score = scores[color] / (float)(scores[DarkChessColor.Red] + 1);
+            score = scores[color] / (scores[DarkChessColor.Red] + 1);
         }
         else
         {
-            score = scores[color] / (float)(scores[DarkChessColor.Black] + 1);
+            score = scores[color] / (scores[DarkChessColor.Black] + 1);
         }
         return score;
     }

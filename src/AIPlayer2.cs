@@ -364,7 +364,6 @@ public class AIPlayer2 : DarkChessPlayer
                     if (stackBrenchs.Count > 0)
                     {
                         DarkChessAction brench = stackBrenchs.Pop();
-                        float tmp = stackBrenchScores.Peek()[brench];
                         stackBrenchScores.Peek()[brench] = score;
                     }
 
@@ -445,8 +444,6 @@ public class AIPlayer2 : DarkChessPlayer
 
                     if(parentBrenchScores.Count>0){
                         parentMaxScore = parentBrenchScores.Values.Max();
-
-                        KeyValuePair<DarkChessAction, float> bestBrench = parentBrenchScores.First(x => x.Value == parentMaxScore);
 
                         // A sibling already scores higher than this reply, so the parent is given
                         // this reply's score and the reply is not expanded further.
@@ -563,8 +560,8 @@ public class AIPlayer2 : DarkChessPlayer
         {
             foreach (DarkChessGrid c in chessSet)
             {
-                HashSet<DarkChessGrid> tmp = memory.GetJumpRoute(c.gridID);
-                foreach (DarkChessGrid t in tmp)
+                HashSet<DarkChessGrid> jumpRoute = memory.GetJumpRoute(c.gridID);
+                foreach (DarkChessGrid t in jumpRoute)
                 {
                     if (!memory.WillBeAttack(t, ChessTypeFactory.CreateChessType("BlackCannon")))
                     {
@@ -577,8 +574,8 @@ public class AIPlayer2 : DarkChessPlayer
         {
             foreach (DarkChessGrid c in chessSet)
             {
-                HashSet<DarkChessGrid> tmp = memory.GetJumpRoute(c.gridID);
-                foreach (DarkChessGrid t in tmp)
+                HashSet<DarkChessGrid> jumpRoute = memory.GetJumpRoute(c.gridID);
+                foreach (DarkChessGrid t in jumpRoute)
                 {
                     if (!memory.WillBeAttack(t, ChessTypeFactory.CreateChessType("RedCannon")))
                     {
@@ -612,13 +609,13 @@ public class AIPlayer2 : DarkChessPlayer
             }
         }
         Debug.Log(flipSet.Count);
-        HashSet<DarkChessGrid> tmp2 = new HashSet<DarkChessGrid>(flipSet);
-        HashSet<DarkChessGrid> tmp3 = new HashSet<DarkChessGrid>();
-        foreach (DarkChessGrid p in tmp2)
+        HashSet<DarkChessGrid> flipSetCopy = new HashSet<DarkChessGrid>(flipSet);
+        HashSet<DarkChessGrid> neighbors = new HashSet<DarkChessGrid>();
+        foreach (DarkChessGrid p in flipSetCopy)
         {
-            tmp3 = memory.GetNeighbors(p.gridID);
+            neighbors = memory.GetNeighbors(p.gridID);
             bool willAttack = false;
-            foreach (DarkChessGrid g in tmp3)
+            foreach (DarkChessGrid g in neighbors)
             {
                 willAttack = willAttack || memory.WillBeAttack(g);
             }

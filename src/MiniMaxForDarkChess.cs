@@ -350,7 +350,6 @@ public class MiniMaxForDarkChess
         if (stackBrenchs.Count>0)
         {
             DarkChessStruct.DarkChessActionStruct action = stackBrenchs.Pop();
-            float tmpValue = stackBrenchScores.Peek()[action];
             stackBrenchScores.Peek()[action] = score;
         }
     }

@@ -86,8 +86,7 @@ public class MiniMaxThread : BaseThread {
         finished = false;
         currentMemory = new DarkChessStruct.AIMemoryStruct(memory);
         stackMemory.Push(currentMemory);
-        var queue = GetAllActions(color, currentMemory, true, true, true);
-        stackAction.Push(queue);
+        stackAction.Push(GetAllActions(color, currentMemory, true, true, true));
         stackMaxScore.Push(currentMemory.scores[color]);
 
         timer = 0;
@@ -98,14 +97,14 @@ public class MiniMaxThread : BaseThread {
         flipScore = 0f;
     }
     int ResetDepthMax(int depthMax, DarkChessStruct.AIMemoryStruct memory) {
-        int normalGridCount = memory.GetFrontChess().Count;
-        if (depthMax > 8 && normalGridCount > 8) {
+        int frontChessCount = memory.GetFrontChess().Count;
+        if (depthMax > 8 && frontChessCount > 8) {
             depthMax = 8;
         }
-        if (depthMax > 6 && normalGridCount > 10) {
+        if (depthMax > 6 && frontChessCount > 10) {
             depthMax = 6;
         }
-        if (depthMax > 4 && normalGridCount > 15) {
+        if (depthMax > 4 && frontChessCount > 15) {
             depthMax = 4;
         }
 
@@ -179,27 +178,27 @@ public class MiniMaxThread : BaseThread {
     }
     /// <summary>
     /// Greedy fallback: returns the first action unless a later capture takes a heavier piece.
-    /// queWScore is not reset, so a non-capture after a capture keeps that capture's weight.
+    /// candidateWeight is not reset, so a non-capture after a capture keeps that capture's weight.
     /// </summary>
     public DarkChessStruct.DarkChessActionStruct FindTempAction(DarkChessColor color, int depthMax, DarkChessStruct.AIMemoryStruct memory) {
-        var que = GetAllActions(color, memory, true, true, true);
+        var actions = GetAllActions(color, memory, true, true, true);
 
         // Dequeue throws when the colour has no flip, move or attack available.
-        var q = que.Dequeue();
-        float queWScore = 0f;
-        float qWscore = 0f;
-        DarkChessStruct.DarkChessActionStruct action = q;
-        if (q.type == DarkChessStruct.DarkChessActionStruct.ActionType.Attack) {
-            qWscore = chessWeights[q.targetGrid.chessType];
+        var candidate = actions.Dequeue();
+        float candidateWeight = 0f;
+        float bestWeight = 0f;
+        DarkChessStruct.DarkChessActionStruct action = candidate;
+        if (candidate.type == DarkChessStruct.DarkChessActionStruct.ActionType.Attack) {
+            bestWeight = chessWeights[candidate.targetGrid.chessType];
         }
-        while (que.Count > 0) {
-            q = que.Dequeue();
-            if (q.type == DarkChessStruct.DarkChessActionStruct.ActionType.Attack)
-                queWScore = chessWeights[q.targetGrid.chessType];
+        while (actions.Count > 0) {
+            candidate = actions.Dequeue();
+            if (candidate.type == DarkChessStruct.DarkChessActionStruct.ActionType.Attack)
+                candidateWeight = chessWeights[candidate.targetGrid.chessType];
 
-            if (queWScore > qWscore) {
-                action = q;
-                qWscore = queWScore;
+            if (candidateWeight > bestWeight) {
+                action = candidate;
+                bestWeight = candidateWeight;
             }
 
         }
@@ -325,7 +324,7 @@ public class MiniMaxThread : BaseThread {
         stackBrenchScores.Push(new Dictionary<DarkChessStruct.DarkChessActionStruct, float>());
     }
     bool hasNextAction() {
-        return (stackAction.Peek().Count > 0) ? true : false;
+        return stackAction.Peek().Count > 0;
     }
 
     void GoBack() {
@@ -349,8 +348,6 @@ public class MiniMaxThread : BaseThread {
         // currentBrenchScores.
         if (stackBrenchs.Count > 0) {
             DarkChessStruct.DarkChessActionStruct brench = stackBrenchs.Pop();
-            //brench's score
-            float sTmp = stackBrenchScores.Peek()[brench];
             stackBrenchScores.Peek()[brench] = score_tmp;
 
         }
