@@ -47,15 +47,15 @@ public class BattleRecordPanel : MonoBehaviour {
                 buttonGO.transform.localScale = Vector3.one;
                 buttonGO.SetActive(true);
 				
-				string s = PlayerPrefs.GetString("battleRecord"+i);
+				string record = PlayerPrefs.GetString("battleRecord"+i);
 				BattleRecordButton button = buttonGO.GetComponent<BattleRecordButton>();
 				
 				// The record is a JSON object keyed 0 to 6; a record lacking any of those keys
 				// throws on lookup below.
 				Dictionary<int, string> buttonPara = 
-					JsonConvert.DeserializeObject<Dictionary<int, string>>(s);
+					JsonConvert.DeserializeObject<Dictionary<int, string>>(record);
                 button.SetSceneTempRecordName("battleRecord" + i);
-				Debug.Log ( "battleRecord"+i + " "+ s );
+				Debug.Log ( "battleRecord"+i + " "+ record );
 				button.SetTime(buttonPara[4]);
 				button.SetResult(buttonPara[5], buttonPara[6]);
 				button.SetName1( buttonPara[1] , buttonPara[0]);

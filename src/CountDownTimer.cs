@@ -42,21 +42,21 @@ public class CountDownTimer : MonoBehaviour {
 		countDownCoroutine = StartCoroutine(CountingDown (Sec));
 	}
 	protected virtual IEnumerator CountingDown(float sec){
-		float p = 0.0f;
+		float elapsed = 0.0f;
 		timer = sec;
 		while(timer > 0.0f){
-			p = 0.0f;
-			// Time spent paused is not added to p, so a pause stretches the countdown instead of
-			// using it up.
-			while (p < period) {
+			elapsed = 0.0f;
+			// Time spent paused is not added to elapsed, so a pause stretches the countdown
+			// instead of using it up.
+			while (elapsed < period) {
 				while (pause)
 					yield return null;
-				p += Time.deltaTime;
+				elapsed += Time.deltaTime;
 				yield return null;
 			}
 			// This subtracts the actual time elapsed, which can overshoot the period, so timer can
 			// end below zero: 0.1 left minus 1.02 gives -0.92.
-			timer -= p;
+			timer -= elapsed;
 			PeriodEvent.Invoke (timer);
 		}
 		StopCountDown (true);

@@ -110,9 +110,9 @@ public class DarkChessGameManager : ChessGameManager
     public void ChessUIInit(int num, GameObjectPool objPool, bool playAnim)
     {
         var types = Shuffle(ChessTypeFactory.CreateAllType());
-        var temp = new DarkChessType[num];
-        Array.Copy(types, temp, num);
-        ChessUIInit(temp, objPool, playAnim);
+        var dealt = new DarkChessType[num];
+        Array.Copy(types, dealt, num);
+        ChessUIInit(dealt, objPool, playAnim);
     }
 
     /// <summary>
@@ -177,11 +177,11 @@ public class DarkChessGameManager : ChessGameManager
             // UIReady becomes true only when every started animation reports Finished. With no
             // UIAnimation components, anims is all null and the loop ends after one frame.
             while (!UIReady) {
-                bool tmp = true;
+                bool allFinished = true;
                 for (int i = 0; i < anims.Length; i++) {
-                    if (anims[i] != null) tmp &= anims[i].state == UIAnimation.AnimationState.Finished;
+                    if (anims[i] != null) allFinished &= anims[i].state == UIAnimation.AnimationState.Finished;
                 }
-                UIReady = tmp;
+                UIReady = allFinished;
                 yield return null;
             }
         }

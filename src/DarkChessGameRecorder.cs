@@ -126,8 +126,7 @@ public class DarkChessGameRecorder : MonoBehaviour
             {
                 for (int j = 0; j < recordCount - 1; j++)
                 {
-                    string temp = PlayerPrefs.GetString("battleRecord" + (j + 1));
-                    PlayerPrefs.SetString("battleRecord" + j, temp);
+                    PlayerPrefs.SetString("battleRecord" + j, PlayerPrefs.GetString("battleRecord" + (j + 1)));
                 }
                 PlayerPrefs.SetString("battleRecord" + (recordCount - 1), JsonConvert.SerializeObject(save));
             }
@@ -171,9 +170,9 @@ public class DarkChessGameRecorder : MonoBehaviour
         // a multiple of 3 throws on a missing key.
         for (int i = 8; i < save.Count; i += 3)
         {
-            DarkChessAction temp = new DarkChessAction(save[i], manager.Grids[int.Parse(save[i + 1])].darkChessGrid, manager.Grids[int.Parse(save[i + 2])].darkChessGrid);
-            Debug.Log(temp);
-            actions.Enqueue(temp);
+            DarkChessAction action = new DarkChessAction(save[i], manager.Grids[int.Parse(save[i + 1])].darkChessGrid, manager.Grids[int.Parse(save[i + 2])].darkChessGrid);
+            Debug.Log(action);
+            actions.Enqueue(action);
         }
         hasSaved = true;
     }
@@ -193,14 +192,14 @@ public class DarkChessGameRecorder : MonoBehaviour
             StopCoroutine(playCoroutine);
         }
         pause = true;
-        Queue<DarkChessAction> tmp = new Queue<DarkChessAction>(actions);
-        playCoroutine = StartCoroutine(Playing(tmp));
+        Queue<DarkChessAction> queue = new Queue<DarkChessAction>(actions);
+        playCoroutine = StartCoroutine(Playing(queue));
     }
 
-    IEnumerator Playing(Queue<DarkChessAction> tmp)
+    IEnumerator Playing(Queue<DarkChessAction> queue)
     {
         yield return null;
-        while (tmp.Count > 0)
+        while (queue.Count > 0)
         {
             while (pause)
             {
@@ -209,7 +208,7 @@ public class DarkChessGameRecorder : MonoBehaviour
             // Delay is 1/|speed| + 0.01 s, e.g. speed 2 gives 0.51 s. The 0.01 avoids a zero wait
             // at very high speed; speed 0 gives an infinite wait.
             yield return new WaitForSeconds(1 / Mathf.Abs(playSpeed) + 0.01f);
-            DarkChessAction act = tmp.Dequeue();
+            DarkChessAction act = queue.Dequeue();
             switch (act.name)
             {
                 // Unknown action names are skipped silently.

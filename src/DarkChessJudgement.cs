@@ -125,8 +125,8 @@ public class DarkChessJudgement : MonoBehaviour {
     /// </summary>
     public bool CanMove(DarkChessColor color)
     {
-        DarkChessGridBehaviour[] gridList = manager.Grids; ;
-        HashSet<DarkChessGridBehaviour> tmp;
+        DarkChessGridBehaviour[] gridList = manager.Grids;
+        HashSet<DarkChessGridBehaviour> targets;
 
         for (int i = 0; i < gridList.Length; i++)
         {
@@ -138,13 +138,13 @@ public class DarkChessJudgement : MonoBehaviour {
             if (gridList[i].isFront && gridList[i].darkChessGrid.chessType.color == color)
             {
                 Dictionary<string, HashSet<DarkChessGridBehaviour>> route = SearchRoute(gridList[i]);
-                tmp = route["Attack"];
-                if (tmp.Count > 0)
+                targets = route["Attack"];
+                if (targets.Count > 0)
                 {
                     return true;
                 }
-                tmp = route["Move"];
-                if (tmp.Count > 0)
+                targets = route["Move"];
+                if (targets.Count > 0)
                 {
                     return true;
                 }
@@ -167,7 +167,7 @@ public class DarkChessJudgement : MonoBehaviour {
         manager = GetComponent<DarkChessGameManager>();
 		colorTurn = DarkChessColor.Neutral;
 		turnNum = 0;
-		flag = false;
+		coinCharged = false;
 		UnshowSelectHalo ();
         // A fresh dictionary is made every time, so both keys are always added.
         routes = new Dictionary<string, HashSet<DarkChessGridBehaviour>>();
@@ -320,12 +320,12 @@ public class DarkChessJudgement : MonoBehaviour {
 	}
 
     /// <summary>
-    /// Charges once per game in single player after more than ten turns; flag blocks a second
-    /// charge. Difficulties other than 1, 3, 5 charge nothing but still set flag.
+    /// Charges once per game in single player after more than ten turns; coinCharged blocks a second
+    /// charge. Difficulties other than 1, 3, 5 charge nothing but still set coinCharged.
     /// </summary>
     public void CostCoin() {
         if (SceneTemp.mode == SceneTemp.PlayerMode.Single) {
-            if (turnNum > 10 && !flag) {
+            if (turnNum > 10 && !coinCharged) {
                 if (SceneTemp.difficulty == 1) {
                     XPCoinManager.instance.CostCoinImmediate(20);
                 } else if (SceneTemp.difficulty == 3) {
@@ -333,7 +333,7 @@ public class DarkChessJudgement : MonoBehaviour {
                 } else if (SceneTemp.difficulty == 5) {
                     XPCoinManager.instance.CostCoinImmediate(100);
                 }
-                flag = true;
+                coinCharged = true;
             }
         }
     }
@@ -439,6 +439,6 @@ public class DarkChessJudgement : MonoBehaviour {
     /// <summary>
     /// Set once the single-player coin charge has been taken for this game.
     /// </summary>
-    private bool flag;
+    private bool coinCharged;
     #endregion
 }

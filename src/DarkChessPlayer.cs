@@ -35,7 +35,7 @@ public class DarkChessPlayer : MonoBehaviour {
         _actionRemain = _actionRemainMax;
     }
     public bool ActionRemainCostable(int i) {
-        return (_actionRemain >= i) ? true : false;
+        return _actionRemain >= i;
     }
 
     /// <summary>

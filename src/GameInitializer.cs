@@ -159,19 +159,19 @@ public class GameInitializer : MonoBehaviour {
     /// Builds a fixed board with three pieces in the first three slots and the rest empty.
     /// </summary>
     public void AssignState() {
-        DarkChessType[] cs = new DarkChessType[32];
-        for (int i = 0; i < cs.Length; i++) {
-            cs[i] = null;
+        DarkChessType[] types = new DarkChessType[32];
+        for (int i = 0; i < types.Length; i++) {
+            types[i] = null;
         }
-        cs[0] = ChessTypeFactory.CreateChessType("BlackSoilder");
-        cs[1] = ChessTypeFactory.CreateChessType("BlackSoilder");
-        cs[2] = ChessTypeFactory.CreateChessType("RedKing");
+        types[0] = ChessTypeFactory.CreateChessType("BlackSoilder");
+        types[1] = ChessTypeFactory.CreateChessType("BlackSoilder");
+        types[2] = ChessTypeFactory.CreateChessType("RedKing");
 
         GridPool.Initialize(gridNum);
         ChessUIPool.Initialize(chessNum);
         chessGameManager.GridInit(gridNum, GridPool);
         chessGameManager.GridActionInit();
-        chessGameManager.ChessUIInit(cs, ChessUIPool, true);
+        chessGameManager.ChessUIInit(types, ChessUIPool, true);
         judgement.Init();
         recorder.CreateState(chessGameManager.Grids);
         recorder.RecordInit();

@@ -27,21 +27,21 @@ public class PlayersState : MonoBehaviour
         {
             playerState.UpdatePlayer();
 
-            string str = string.Empty;
+            string level = string.Empty;
             switch (SceneTemp.difficulty)
             {
                 case 3:
-                    str = "中級";
+                    level = "中級";
                     break;
                 case 5:
-                    str = "高級";
+                    level = "高級";
                     break;
                 default:
-                    str = "初級";
+                    level = "初級";
                     break;
             }
-            NguiUtil.SetText(playerState.PlayerNickLabel, str + "AIPlayer");
-            recorder.SetPlayers(color, str + "AIPlayer");
+            NguiUtil.SetText(playerState.PlayerNickLabel, level + "AIPlayer");
+            recorder.SetPlayers(color, level + "AIPlayer");
         }
         else
         {

@@ -23,7 +23,7 @@ public class XPCoinManager : MonoBehaviour {
         result["xp"].AsFloat = 0f;
 		result["coin"].AsDouble = 0.0;
 		// Gem starts at the saved balance, while coin and xp start at 0 and hold only deltas.
-		result["gem"].AsDouble = (float)MjSave.instance.gem;
+		result["gem"].AsDouble = MjSave.instance.gem;
         result["map"].AsInt = 0;
         result["winner"].AsInt = 0;
     }
