@@ -1,7 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using System.Xml.Serialization;
-using System.Threading;
 
 public class ChessAI : MonoBehaviour {
 
@@ -25,10 +23,10 @@ public class ChessAI : MonoBehaviour {
         // If no capture or move exists, the computer turns up a hidden piece instead.
         if (!AnyUsableChess(MainGame.SurviveChess)) {
 
-            bool PutSoldier = true;
+            bool NeedFlip = true;
             int Try = 0;
 
-            while (PutSoldier) {
+            while (NeedFlip) {
 
                 Try += 1;
                 // The int overload of Random.Range excludes the maximum, so Index runs from 0 to
@@ -39,7 +37,7 @@ public class ChessAI : MonoBehaviour {
                 if (!MainGame.SurviveChess[Index].Face.gameObject.activeSelf)   {
 
                     MainGame.SurviveChess[Index].Face.gameObject.SetActive(true);
-                    PutSoldier = false;
+                    NeedFlip = false;
                 } else if (Try >= 100 && System.Array.TrueForAll(MainGame.SurviveChess, c => c.Face.gameObject.activeSelf))   {
 
                     break;
@@ -48,7 +46,7 @@ public class ChessAI : MonoBehaviour {
 
             // With no piece left to turn up the computer concedes, and the player's team,
             // upper-cased, is recorded as the winner.
-            if (PutSoldier)  {
+            if (NeedFlip)  {
 
                 MainGame.WinTeam = MainGame.PlayerTeam.ToUpper();
             }

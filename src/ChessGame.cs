@@ -461,7 +461,7 @@ public class ChessGame : MonoBehaviour
     /// </summary>
     void Update()
     {
-        bool Red = false, Black = false;
+        bool PlayerAlive = false, EnemyAlive = false;
         // Passing true includes inactive objects, so AllChess keeps all 32 squares in ID order
         // while SurviveChess holds only active ones. Indexing AllChess by ID-1 relies on child
         // order matching ID.
@@ -473,20 +473,18 @@ public class ChessGame : MonoBehaviour
         {
             for (int i = 0;  i < SurviveChess.Length ; i++)
             {
-                // Red means the player's side and Black means the other side here, whatever the
-                // real colours are.
                 if (SurviveChess[i].Team == PlayerTeam)
-                { Red = true; }
+                { PlayerAlive = true; }
                 if (SurviveChess[i].Team != PlayerTeam)
-                { Black = true; }
+                { EnemyAlive = true; }
             }
 
             // Both sides alive means no winner yet. Neither side alive also leaves NONE.
-            if (Red == Black)
+            if (PlayerAlive == EnemyAlive)
             { WinTeam = "NONE"; }
-            else if (Red == true && Black == false)
+            else if (PlayerAlive == true && EnemyAlive == false)
             { WinTeam = PlayerTeam.ToUpper(); }
-            else if (Red == false && Black == true)
+            else if (PlayerAlive == false && EnemyAlive == true)
             {
                 if (PlayerTeam == "Red")
                 { WinTeam = "BLACK"; }

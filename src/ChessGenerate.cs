@@ -265,8 +265,6 @@ public class ChessGenerate : MonoBehaviour
     /// </summary>
     void CountChess()
     {
-        CollectRedChess = new UISprite[16];
-        // This replaces the 16-slot array allocated just above.
         CollectRedChess = LeftBoard.GetComponentsInChildren<UISprite>(true);
         foreach (UISprite chess in CollectRedChess)
         {
@@ -296,7 +294,6 @@ public class ChessGenerate : MonoBehaviour
             }
         }
 
-        CollectBlackChess = new UISprite[16];
         CollectBlackChess = RightBoard.GetComponentsInChildren<UISprite>(true);
         foreach (UISprite chess in CollectBlackChess)
         {
