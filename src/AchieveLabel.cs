@@ -13,7 +13,7 @@ public class AchieveLabel : MonoBehaviour {
         if (GameServer.Achieve[achieve] == null) {
             label.text = "0";
         }else{
-            label.text = (string)GameServer.Achieve[achieve];
+            label.text = GameServer.Achieve[achieve];
         }
     }
 }

@@ -113,7 +113,7 @@ public class CheckinTab : MonoBehaviour {
                 // The item icon comes from the first exchange rate that yields this item: gem
                 // prices over 10 pick the gem sprite, credit prices over 150 box3 and over 50
                 // box2; otherwise, or with no match, box1.
-                string spn = "box1";
+                string spriteName = "box1";
 
                 for (int j = 0; j < GameServer.ExchangeRate.Length; j++)
                 {
@@ -122,21 +122,21 @@ public class CheckinTab : MonoBehaviour {
                         if (GameServer.ExchangeRate[j].from == "gem")
                         {
                             if (GameServer.ExchangeRate[j].pay > 30)
-                                spn = "Alto_Gem";
+                                spriteName = "Alto_Gem";
                             else if (GameServer.ExchangeRate[j].pay > 10)
-                                spn = "Alto_Gem";
+                                spriteName = "Alto_Gem";
                         }
                         else if (GameServer.ExchangeRate[j].from == "credit")
                         {
                             if (GameServer.ExchangeRate[j].pay > 150)
-                                spn = "box3";
+                                spriteName = "box3";
                             else if (GameServer.ExchangeRate[j].pay > 50)
-                                spn = "box2";
+                                spriteName = "box2";
                         }
                         break;
                     }
                 }
-                buttons[i].itemSprite.spriteName = spn;
+                buttons[i].itemSprite.spriteName = spriteName;
 
                 buttons[i].Setup(GameServer.CheckinList[i].item, i);
             }

@@ -20,8 +20,7 @@ public class InventoryManager : ItemManager {
 		// Matches the first atlas whose name contains the given text, so a name that is a
 		// substring of several atlas names returns whichever comes first in atlasList; null when
 		// none match.
-		var a = System.Array.Find (atlasList, x=>x.name.Contains (atlasName));
-		return a;
+		return System.Array.Find (atlasList, x=>x.name.Contains (atlasName));
 	}
 	public void RefreshInventory(){
 		itemBlockPool.RecycleAll ();
@@ -40,9 +39,7 @@ public class InventoryManager : ItemManager {
 
 			// Blocks run leftwards from the origin: with width 120 the third shown item (j = 2)
 			// sits at x = -240. Skipped items don't advance j, so there are no gaps.
-			Vector3 temp = Vector3.left * j * width;
-			itemBlock.transform.localPosition = Vector3.zero;
-			itemBlock.transform.localPosition = Vector3.zero + temp;
+			itemBlock.transform.localPosition = Vector3.left * j * width;
 			itemBlock.transform.localScale = Vector3.one;
 
 			itemBlock.SetActive (true);
@@ -81,9 +78,7 @@ public class InventoryManager : ItemManager {
 			// gives the same object.
 			itemBlockComp.SetButtonStat(!(PlayerEquipment.GetEquipInfo(filter) == i));
 
-			Vector3 temp = Vector3.left * j * width;
-			itemBlock.transform.localPosition = Vector3.zero;
-			itemBlock.transform.localPosition = Vector3.zero + temp;
+			itemBlock.transform.localPosition = Vector3.left * j * width;
 			itemBlock.transform.localScale = Vector3.one;
 
 			itemBlock.SetActive (true);

@@ -55,7 +55,7 @@ public class MissionList {
         result["baccarat"].AsBool = true;
         result["xp"].AsFloat = 0;
         result["coin"].AsDouble = 0;
-		result ["gem"].AsDouble = (float)MjSave.instance.gem;
+		result ["gem"].AsDouble = MjSave.instance.gem;
 		result ["map"].AsInt = 0;
 		result ["winner"].AsInt = 0;
     }
@@ -78,31 +78,31 @@ public class MissionList {
     /// progress, then is removed so it is reported at most once.
     /// </summary>
     public void CheckAllMissions(DarkChessAction action) {
-        int remain = 0;
+        int progress = 0;
         if (result == null) {
             ReporterInit();
         }
         foreach (MyMission mission in missions) {
-            if ((remain = mission.CheckFinish(action, judgement, player)) > 0) {
+            if ((progress = mission.CheckFinish(action, judgement, player)) > 0) {
 				JSONClass single = new JSONClass();
 				single["updateSetting"].AsBool = true;
                 Debug.Log("Mission id : " + mission.name + ", Mission field : " +mission.field);
 
 
 				// Example: stored value 3 and progress 1 gives a dataValue of 4.
-				single["dataValue"].AsDouble = GameServer.Achieve[mission.field].AsDouble + remain;
+				single["dataValue"].AsDouble = GameServer.Achieve[mission.field].AsDouble + progress;
 				single["dataType"] = "number";
 
                 // Name prefix picks the kind: 'M' updates achievements, 'D' updates daily
                 // progress.
                 if (mission.name[0] == 'M') {
 					single["achieve"] = "2";
-					single["dataValueAchieve"].AsDouble = GameServer.Achieve[mission.field].AsDouble + remain;
+					single["dataValueAchieve"].AsDouble = GameServer.Achieve[mission.field].AsDouble + progress;
                     Debug.Log("Finished " + mission.name);
                 }
                 if (mission.name[0] == 'D') {
                     single["dailyDone"] = "1";
-					single["dataValueDaily"].AsDouble = GameServer.DailyDone[mission.field].AsDouble + remain;
+					single["dataValueDaily"].AsDouble = GameServer.DailyDone[mission.field].AsDouble + progress;
                     Debug.Log("Finished " + mission.name);
                 }
 				result [mission.field] = single;
@@ -120,28 +120,28 @@ public class MissionList {
     /// action.
     /// </summary>
     public void CheckAllMissions(int[] remain) {
-        int r = 0;
+        int progress = 0;
         if (result == null) {
             ReporterInit();
         }
         foreach (MyMission mission in missions) {
-            if ((r = mission.ResultFinish(remain)) > 0) {
+            if ((progress = mission.ResultFinish(remain)) > 0) {
 				JSONClass single = new JSONClass();
 				single["updateSetting"].AsBool = true;
                 Debug.Log("Mission id : " + mission.name + ", Mission field : " +mission.field);
 
 
-				single["dataValue"].AsDouble = GameServer.Achieve[mission.field].AsDouble + r;
+				single["dataValue"].AsDouble = GameServer.Achieve[mission.field].AsDouble + progress;
 				single["dataType"] = "number";
 
                 if (mission.name[0] == 'M') {
 					single["achieve"] = "2";
-					single["dataValueAchieve"].AsDouble = GameServer.Achieve[mission.field].AsDouble + r;
+					single["dataValueAchieve"].AsDouble = GameServer.Achieve[mission.field].AsDouble + progress;
                     Debug.Log("Finished " + mission.name);
                 }
                 if (mission.name[0] == 'D') {
                     single["dailyDone"] = "1";
-					single["dataValueDaily"].AsDouble = GameServer.DailyDone[mission.field].AsDouble + r;
+					single["dataValueDaily"].AsDouble = GameServer.DailyDone[mission.field].AsDouble + progress;
                     Debug.Log("Finished " + mission.name);
                 }
 				result [mission.field] = single;

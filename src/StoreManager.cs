@@ -94,9 +94,7 @@ public class StoreManager : ItemManager {
 			} else {
 				itemBlockComp.SetButtonStat (inventoryList [i.itemName].AsInt <= 0);
 			}
-			Vector3 temp = Vector3.left * j * width;
-			itemBlock.transform.localPosition = Vector3.zero;
-			itemBlock.transform.localPosition = Vector3.zero + temp;
+			itemBlock.transform.localPosition = Vector3.left * j * width;
 			itemBlock.transform.localScale = Vector3.one;
 
 			itemBlock.SetActive (true);

@@ -29,16 +29,16 @@ namespace ChessItem
 				public void LoadEquipmentSession(){
 						// These keys must match both the EquipType names and the item name
 						// prefixes, since they are joined with "000" to build default names.
-						var temp = new string[]{"ChessBase", "Chessboard", "Character", "Font", "PlayerHead"};
-						for(int i = 0; i < temp.Length; i++){
-								Item item = ItemFactory.GetItem (PlayerPrefs.GetString (temp [i]));
-								if (ItemFactory.GetItem (PlayerPrefs.GetString (temp [i])) != null) {
-										if(ZallaDexLogin.GameServer.ItemList [PlayerPrefs.GetString (temp [i])].AsInt <= 0){
-												item = ItemFactory.GetItem (temp[i]+"000");
+						var slotKeys = new string[]{"ChessBase", "Chessboard", "Character", "Font", "PlayerHead"};
+						for(int i = 0; i < slotKeys.Length; i++){
+								Item item = ItemFactory.GetItem (PlayerPrefs.GetString (slotKeys [i]));
+								if (ItemFactory.GetItem (PlayerPrefs.GetString (slotKeys [i])) != null) {
+										if(ZallaDexLogin.GameServer.ItemList [PlayerPrefs.GetString (slotKeys [i])].AsInt <= 0){
+												item = ItemFactory.GetItem (slotKeys[i]+"000");
 										}
 								}	
 								else {
-										item = ItemFactory.GetItem (temp[i]+"000");
+										item = ItemFactory.GetItem (slotKeys[i]+"000");
 								}
 								Equip (item as Equipment);
 						}
@@ -49,9 +49,9 @@ namespace ChessItem
 				/// does.
 				/// </summary>
 				public static void SaveEquipmentSession(){
-						var temp = new string[]{"ChessBase", "Chessboard", "Character", "Font", "PlayerHead"};
-						for(int i = 0; i < temp.Length; i++){
-								PlayerPrefs.SetString (temp[i], PlayerEquipment.GetEquipInfo (temp[i]).itemName);
+						var slotKeys = new string[]{"ChessBase", "Chessboard", "Character", "Font", "PlayerHead"};
+						for(int i = 0; i < slotKeys.Length; i++){
+								PlayerPrefs.SetString (slotKeys[i], PlayerEquipment.GetEquipInfo (slotKeys[i]).itemName);
 						}
 				}
 				/// <summary>
