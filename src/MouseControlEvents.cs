@@ -48,8 +48,7 @@ public class MouseControlEvents : MonoBehaviour
 	{
 		OnMouseDragEvent.Invoke();
 
-		UIEventListener.VoidDelegate vD = InvokeMouseDown ;
-		UIEventListener.Get(gameObject).onClick += vD;
+		UIEventListener.Get(gameObject).onClick += InvokeMouseDown;
 
 	}
 	private void InvokeMouseDown(GameObject obj)

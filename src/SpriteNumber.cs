@@ -11,22 +11,19 @@ public class SpriteNumber : MonoBehaviour {
 	
 	public void SetNumber(long i_num)
 	{
-		string temp = i_num.ToString();
-		SetNumber (temp);
+		SetNumber (i_num.ToString());
 	}
 	
 	
 	public void SetNumber(int i_num)
 	{	
-		string temp = i_num.ToString();
-		SetNumber (temp);
+		SetNumber (i_num.ToString());
 	}
 	
 	
 	public void SetNumber(ulong i_num)
 	{
-		string temp = i_num.ToString();
-		SetNumber (temp);
+		SetNumber (i_num.ToString());
 	}
 	
 	

@@ -22,8 +22,8 @@ public class SystemBackground : MessageBoxBase {
 	/// </summary>
 	public void SetTransparenty(float i)
 	{
-		UISprite tmpSprite = GetComponent<UISprite>();
-		GetComponent<UISprite>().color = new Color(tmpSprite.color.r, tmpSprite.color.g, tmpSprite.color.b,i/255);
+		UISprite sprite = GetComponent<UISprite>();
+		sprite.color = new Color(sprite.color.r, sprite.color.g, sprite.color.b,i/255);
 	}
 
 	/// <summary>

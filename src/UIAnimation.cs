@@ -87,7 +87,7 @@ public class UIAnimation : MonoBehaviour {
 	{  
 		_state = AnimationState.Playing;
 		float time = 0;      
-		Vector3 temp = start;  
+		Vector3 position = start;  
 		Transform myTrans = transform;
 		
 		// Waits out the delay. The check looks one frame ahead so the time never overshoots the
@@ -107,18 +107,18 @@ public class UIAnimation : MonoBehaviour {
 			{
 				// The eased time is measured from the end of the delay. With a delay of 0.2 and
 				// time 0.45, the ease gets 0.25 of the duration.
-				temp.x = SelectEase(easeType, time-delay, duration, start.x, end.x - start.x);
+				position.x = SelectEase(easeType, time-delay, duration, start.x, end.x - start.x);
 			}
 			if(y)
 			{
-				temp.y = SelectEase(easeType, time-delay, duration, start.y, end.y - start.y);
+				position.y = SelectEase(easeType, time-delay, duration, start.y, end.y - start.y);
 			}
 			if(z)
 			{
-				temp.z = SelectEase(easeType, time-delay, duration, start.z, end.z - start.z);
+				position.z = SelectEase(easeType, time-delay, duration, start.z, end.z - start.z);
 			}
 			// Axes whose flag is off keep their start value, not the transform's current value.
-			myTrans.localPosition = temp;
+			myTrans.localPosition = position;
 			yield return null;
 		}
 		myTrans.localPosition = end;
@@ -129,7 +129,7 @@ public class UIAnimation : MonoBehaviour {
 	{  
 		_state = AnimationState.Playing;
 		float time = 0;      
-		Vector3 temp = start;  
+		Vector3 angles = start;  
 		Transform myTrans = transform;
 		
 		while( time + Time.deltaTime <= delay )
@@ -143,19 +143,19 @@ public class UIAnimation : MonoBehaviour {
 			time += Time.deltaTime;
 			if(x)
 			{
-				temp.x = SelectEase(easeType, time-delay, duration, start.x, end.x - start.x);
+				angles.x = SelectEase(easeType, time-delay, duration, start.x, end.x - start.x);
 			}
 			if(y)
 			{
-				temp.y = SelectEase(easeType, time-delay, duration, start.y, end.y - start.y);
+				angles.y = SelectEase(easeType, time-delay, duration, start.y, end.y - start.y);
 			}
 			if(z)
 			{
-				temp.z = SelectEase(easeType, time-delay, duration, start.z, end.z - start.z);
+				angles.z = SelectEase(easeType, time-delay, duration, start.z, end.z - start.z);
 			}
 			// Rotation is set in world space from Euler angles, while Move and Scale use local
 			// values.
-			myTrans.rotation = Quaternion.Euler(temp);
+			myTrans.rotation = Quaternion.Euler(angles);
 			yield return null;
 		}
 		myTrans.rotation = Quaternion.Euler(end);
@@ -166,7 +166,7 @@ public class UIAnimation : MonoBehaviour {
 	{  
 		_state = AnimationState.Playing;
 		float time = 0;      
-		Vector3 temp = start;  
+		Vector3 scale = start;  
 		Transform myTrans = transform;
 		
 		while( time + Time.deltaTime <= delay )
@@ -181,17 +181,17 @@ public class UIAnimation : MonoBehaviour {
 			time += Time.deltaTime;
 			if(x)
 			{
-				temp.x = SelectEase(easeType, time-delay, duration, start.x, end.x - start.x);
+				scale.x = SelectEase(easeType, time-delay, duration, start.x, end.x - start.x);
 			}
 			if(y)
 			{
-				temp.y = SelectEase(easeType, time-delay, duration, start.y, end.y - start.y);
+				scale.y = SelectEase(easeType, time-delay, duration, start.y, end.y - start.y);
 			}
 			if(z)
 			{
-				temp.z = SelectEase(easeType, time-delay, duration, start.z, end.z - start.z);
+				scale.z = SelectEase(easeType, time-delay, duration, start.z, end.z - start.z);
 			}
-			myTrans.localScale = temp;
+			myTrans.localScale = scale;
 			yield return null;
 		}
 		myTrans.localScale = end;
@@ -205,34 +205,34 @@ public class UIAnimation : MonoBehaviour {
 	{  
 		_state = AnimationState.Playing;
 		float time = 0;     
-		Color temp = start;  
+		Color color = start;  
 		
 		while(time + Time.deltaTime < duration )
 		{
 			time += Time.deltaTime;
 			if(r)
 			{
-				temp.r = SelectEase(easeType, time,  duration, start.r, end.r - start.r);
+				color.r = SelectEase(easeType, time,  duration, start.r, end.r - start.r);
 			}
 			if(g)
 			{
-				temp.g = SelectEase(easeType, time,  duration, start.g, end.g - start.g);
+				color.g = SelectEase(easeType, time,  duration, start.g, end.g - start.g);
 			}
 			if(b)
 			{
-				temp.b = SelectEase(easeType, time,  duration, start.b, end.b - start.b);
+				color.b = SelectEase(easeType, time,  duration, start.b, end.b - start.b);
 			}
 			if(a)
 			{
-				temp.a = SelectEase(easeType, time, duration, start.a, end.a - start.a);
+				color.a = SelectEase(easeType, time, duration, start.a, end.a - start.a);
 			}
 			if(sprite != null)
 			{
-				sprite.color = temp;
+				sprite.color = color;
 			}
 			if (label != null)
 			{
-				label.color = temp;
+				label.color = color;
 			}
 			yield return null;
 		}
@@ -249,24 +249,24 @@ public class UIAnimation : MonoBehaviour {
 	
 	private float SelectEase(EaseFunction.EaseType type, float time, float duration, float start, float value)
 	{
-		float temp = start;
+		float eased = start;
 		switch(type)
 		{
 			case EaseFunction.EaseType.QuadraticIn: 
-			temp = EaseFunction.QuadraticIn(time, duration, start, value); 
+			eased = EaseFunction.QuadraticIn(time, duration, start, value); 
 			break;
 			case EaseFunction.EaseType.QuadraticOut: 
-			temp = EaseFunction.QuadraticOut(time, duration, start, value); 
+			eased = EaseFunction.QuadraticOut(time, duration, start, value); 
 			break;
 			case EaseFunction.EaseType.QuadraticInOut: 
-			temp = EaseFunction.QuadraticInOut(time, duration, start, value); 
+			eased = EaseFunction.QuadraticInOut(time, duration, start, value); 
 			break;
 			// Any ease type without a case here falls back to linear.
 			default: 
-			temp = EaseFunction.Linear(time, duration, start, value); 
+			eased = EaseFunction.Linear(time, duration, start, value); 
 			break;
 		}
-		return temp;
+		return eased;
 	}
 	
 	/// <summary>

@@ -43,7 +43,7 @@ public class UIAnimationColor : MonoBehaviour {
 	{   
 		float time = 0;     
 		
-		Color temp = new Color(1.0f,1.0f,1.0f,1.0f);  
+		Color color = new Color(1.0f,1.0f,1.0f,1.0f);  
 		UISprite sprite = GetComponent<UISprite>();
 		
 		// The time advances after the color is written, so the first frame shows the start color
@@ -51,11 +51,11 @@ public class UIAnimationColor : MonoBehaviour {
 		while(time < duration )
 		{		
 
-			temp.r = EaseFunction.QuadraticOut(time, duration, start.r, end.r - start.r);
-			temp.g = EaseFunction.QuadraticOut(time, duration, start.g, end.g - start.g);
-			temp.b = EaseFunction.QuadraticOut(time, duration, start.b, end.b - start.b);
-			temp.a = EaseFunction.QuadraticOut(time, duration, start.a, end.a - start.a);
-			sprite.color = temp;
+			color.r = EaseFunction.QuadraticOut(time, duration, start.r, end.r - start.r);
+			color.g = EaseFunction.QuadraticOut(time, duration, start.g, end.g - start.g);
+			color.b = EaseFunction.QuadraticOut(time, duration, start.b, end.b - start.b);
+			color.a = EaseFunction.QuadraticOut(time, duration, start.a, end.a - start.a);
+			sprite.color = color;
 
 			time += Time.deltaTime;
 			yield return null;
