@@ -38,7 +38,7 @@ public class ConditionButton : MonoBehaviour {
 		}
 		else{
 			GetComponent<ButtonScript>().clickable = true;
-			NguiUtil.SetColor(GetComponent<UIWidget>(), new Color(1,1,1,1));
+			NguiUtil.SetColor(GetComponent<UIWidget>(), Color.white);
 		}
 	}
 }

@@ -159,7 +159,7 @@ public class GameInitializer : MonoBehaviour {
     /// Builds a fixed board with three pieces in the first three slots and the rest empty.
     /// </summary>
     public void AssignState() {
-        DarkChessType[] types = new DarkChessType[32];
+        DarkChessType[] types = new DarkChessType[gridNum];
         for (int i = 0; i < types.Length; i++) {
             types[i] = null;
         }

@@ -5,9 +5,9 @@ public class GamePlayController : MonoBehaviour
     /// <summary>
     /// The controls are hidden on the AI's turn and shown for any other value.
     /// </summary>
-    public void Show(DarkChessColor color ,string str)
+    public void Show(DarkChessColor color ,string playerType)
     {
-        if (str == "AI")
+        if (playerType == "AI")
         {
             gameObject.SetActive(false);
         }

@@ -13,7 +13,7 @@ public class RemainTroopsCount : MonoBehaviour
         //大於count的都應該是透明的
         for (int i = sprites.Length-1; i >= 0; i--)
         {
-            sprites[i].color = i >= count ? new Color(0.5f,0.5f,0.5f,0.5f) : new Color(1,1,1,1);
+            sprites[i].color = i >= count ? new Color(0.5f,0.5f,0.5f,0.5f) : Color.white;
         }
     }
 }

@@ -5,7 +5,7 @@ public class SurrenderButtonScript : ButtonScript {
 	/// Label names the side given; any colour other than Black, including Neutral, shows the Red
 	/// text.
 	/// </summary>
-	public void SetText(DarkChessColor color, string str){
+	public void SetText(DarkChessColor color, string playerType){
 		if (color == DarkChessColor.Black) {
 			NguiUtil.SetText (GetComponentInChildren<UILabel> (), "黑方認輸");
 		} else {

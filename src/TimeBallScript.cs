@@ -24,7 +24,7 @@ public class TimeBallScript : MonoBehaviour
     /// <summary>
     /// 設置輪到哪一方的箭頭
     /// </summary>
-    public void SetArrow(DarkChessColor color,string str)
+    public void SetArrow(DarkChessColor color,string playerType)
     {
         if (color == DarkChessColor.Red)
         {
@@ -46,11 +46,11 @@ public class TimeBallScript : MonoBehaviour
     /// <summary>
     /// 顯示label
     /// </summary>
-    /// <param name="t">時間秒數</param>
-    public void SetLabel(float t)
+    /// <param name="seconds">時間秒數</param>
+    public void SetLabel(float seconds)
     {
         // Rounds up, so 0.2 seconds left shows as 1.
-        int time = Mathf.CeilToInt(t);
+        int time = Mathf.CeilToInt(seconds);
         countDownLabel.text = time.ToString();
     }
 }

@@ -40,40 +40,40 @@ public class XPCoinManager : MonoBehaviour {
 		// Costs are subtracted from the pending delta, so it can go below zero.
 		result["coin"].AsDouble -= cost;
 	}
-	public void AffordCoin(float get){
+	public void AffordCoin(float amount){
         if (result == null)
         {
             ResultInit();
         }
-		result["coin"].AsDouble += get;
+		result["coin"].AsDouble += amount;
 	}
-	public void AffordXP(float get){
+	public void AffordXP(float amount){
         if (result == null)
         {
             ResultInit();
         }
-		result["xp"].AsDouble += get;
+		result["xp"].AsDouble += amount;
 	}
 
 	/// <summary>
 	/// Pays locally at once, then reports the spend to the server; the HUD refreshes in the
 	/// callback whatever the result.
 	/// </summary>
-	public void CostCoinImmediate(float c){
-		MjSave.pay(new ItemCost(InGameCurrency.coin, c));
-		GameServer.statsQuery(new StatsQuery(StatsAction.spend, "coin", c), this.CallBack);
+	public void CostCoinImmediate(float cost){
+		MjSave.pay(new ItemCost(InGameCurrency.coin, cost));
+		GameServer.statsQuery(new StatsQuery(StatsAction.spend, "coin", cost), this.CallBack);
 	}
 
 	/// <summary>
 	/// Credits locally before the server confirms; a failed report does not roll back the local
 	/// coins.
 	/// </summary>
-	public void AffordCoinImmediate(float a){
-		MjSave.earnCurrency(InGameCurrency.coin, a);
-		GameServer.statsQuery(new StatsQuery(StatsAction.earn, "coin", a), this.CallBack);
+	public void AffordCoinImmediate(float amount){
+		MjSave.earnCurrency(InGameCurrency.coin, amount);
+		GameServer.statsQuery(new StatsQuery(StatsAction.earn, "coin", amount), this.CallBack);
 	}
 
-    public void AffordXPImmediate(int a){
+    public void AffordXPImmediate(int amount){
     }
 
 	public void SendQuery(){
