@@ -105,7 +105,7 @@ public class ExistFriendPanel : MonoBehaviour
             m_emptyDataMessage.SetActive( false );
             start = 0;
             SetDataToButton();
-            panelTrans.localPosition = new Vector3(0, 0, 0);
+            panelTrans.localPosition = Vector3.zero;
             myPanel.clipOffset = new Vector2(0, 0);
         }
         else

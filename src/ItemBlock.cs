@@ -132,9 +132,9 @@ public class ItemBlock : MonoBehaviour {
 	/// True shows the active button and false shows the greyed one. Labels follow buttonState, so
 	/// SetState must be called before this.
 	/// </summary>
-	public void SetButtonStat(bool b){
-		ClickableButton.SetActive (b);
-		UnclickableButton.SetActive (!b);
+	public void SetButtonStat(bool clickable){
+		ClickableButton.SetActive (clickable);
+		UnclickableButton.SetActive (!clickable);
 		switch (buttonState) {
 		case State.Inventory:
 			NguiUtil.SetText (ClickableButtonLabel, "採用");

@@ -257,8 +257,8 @@ public class MissionList {
         GameServer.reportBattle(result, OnBattleReport);
         result = null;
     }
-    public void ReportBattle(JSONClass r) {
-        GameServer.reportBattle(r, OnBattleReport);
+    public void ReportBattle(JSONClass report) {
+        GameServer.reportBattle(report, OnBattleReport);
     }
 
     private void OnBattleReport(string error, JSONClass message) {
