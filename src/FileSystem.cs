@@ -67,8 +67,7 @@ public class FileSystem
 	/// </summary>
 	public static string[] SearchFiles (string directory, string dataType)
 	{
-		string[] files = Directory.GetFiles (directory, "*." + dataType);
-		return files;
+		return Directory.GetFiles (directory, "*." + dataType);
 	}
 
 	/// <summary>
@@ -215,9 +214,7 @@ public class FileSystem
 		readerTemp.Close ();
 
 		// return T object from saveData
-		T obj = JsonConvert.DeserializeObject<T> (saveData);
-
-		return obj;
+		return JsonConvert.DeserializeObject<T> (saveData);
 	}
 
 	/// <summary>

@@ -43,7 +43,7 @@ public class UIAnimationColor : MonoBehaviour {
 	{   
 		float time = 0;     
 		
-		Color color = new Color(1.0f,1.0f,1.0f,1.0f);  
+		Color color = Color.white;  
 		UISprite sprite = GetComponent<UISprite>();
 		
 		// The time advances after the color is written, so the first frame shows the start color
