@@ -179,14 +179,7 @@ public class AIPlayer2 : DarkChessPlayer
     {
         // Any search still running is stopped first, so two searches never write myBestAction at
         // the same time.
-        if (aiCoroutine != null)
-        {
-            StopCoroutine(aiCoroutine);
-        }
-        if (searchCoroutine != null)
-        {
-            StopCoroutine(searchCoroutine);
-        }
+        StopAIPlayer();
 
         // A neutral AI has no side yet, so it opens with a random flip. Otherwise it thinks only
         // on its own colour's turn.
@@ -716,12 +709,7 @@ public class AIPlayer2 : DarkChessPlayer
     #region ************** ForceAIMove **************
     public void ForceAIMove()
     {
-        if(aiCoroutine!=null){
-            StopCoroutine(aiCoroutine);
-        }
-        if(searchCoroutine!=null){
-            StopCoroutine(searchCoroutine);
-        }
+        StopAIPlayer();
         if(myBestAction != null){
             // A search that has already found its action plays it.
             ExecuteBestAction(myBestAction);
