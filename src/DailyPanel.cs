@@ -24,10 +24,11 @@ public class DailyPanel : MBehaviour {
         // with the default height. Rows are only created, never removed: those beyond today's
         // missions are hidden, and with no mission the template too.
         button.gameObject.SetActive(buttonCount > 0);
-        if (buttonCount == 0)
-            return;
-        buttons[0] = button;
-        buttons[0].Setup(0);
+        if (buttonCount > 0)
+        {
+            buttons[0] = button;
+            buttons[0].Setup(0);
+        }
 
         for (int i = 1; i < buttons.Length; i++)
         {

@@ -44,7 +44,14 @@ public class DailyTests
         Assert.Equal(1700, GameServer.playerStats["coin"].AsInt);
 
         // A day with one mission fewer shows one row fewer.
-        GameServer.Daily = GameServer.Daily.Where(d => d.TrophyName != "D0002").ToArray();
+        var all = GameServer.Daily;
+        GameServer.Daily = all.Where(d => d.TrophyName != "D0002").ToArray();
+        TestHost.Do("click Lobby/DailyPanel/Close", "click Lobby/HUD/Menu/DailyMissions");
+        Assert.False(Program.Find("Lobby/DailyPanel/Rows/Mission#1").activeSelf);
+        // From two missions to none, no row is left showing.
+        GameServer.Daily = all;
+        TestHost.Do("click Lobby/DailyPanel/Close", "click Lobby/HUD/Menu/DailyMissions");
+        GameServer.Daily = new DailyMission[0];
         TestHost.Do("click Lobby/DailyPanel/Close", "click Lobby/HUD/Menu/DailyMissions");
         Assert.False(Program.Find("Lobby/DailyPanel/Rows/Mission#1").activeSelf);
         TestHost.NoErrors();
